@@ -79,7 +79,7 @@ namespace TeldeTor
 			}
 
 			return new Ipc.OutBuffer(
-				Ipc.RequestType.UNCONF_REQUEST, req, headerSize, maxSize);
+				Ipc.RequestType.CliUncReq, req, headerSize, maxSize);
 		}
 
 		/// <summary>

@@ -305,7 +305,7 @@ namespace TeldeTor
 		private void verify(RequestType reqType, RequestResult rr)
 		{
 			// Every failure path below throws, so this method returns only on success.
-			if (rr == RequestResult.Success) { return; }
+			if (rr == RequestResult.OK) { return; }
 
 			string msg = null;
 			string description = null;
@@ -768,7 +768,7 @@ namespace TeldeTor
 				this.ipcFailure("Invalid Server Indication; TsmId: {0}", tsmId);
 			}
 
-			this.tryWrite(new OutBuffer(RequestType.SrvTsmFree, tsmId, 0));
+			this.tryWrite(new OutBuffer(RequestType.ConfSrvTsmFree, tsmId, 0));
 		}
 
 		private void initInProgressCallback(TeldeTor.Ipc.InBuffer buffer)
@@ -789,14 +789,14 @@ namespace TeldeTor
 				case RequestType.CliAbortInd:
 					break;
 				case RequestType.ConfSrvTsmFree:
-					if (buffer.GetReqResult() != RequestResult.Success) {
+					if (buffer.GetReqResult() != RequestResult.OK) {
 						// We didn't ask for a confirmed service indication.
 						this.ipcFailure(
 							"Cannot free TSM {0}", buffer.GetIpcReq<TsmIdent>());
 					}
 					break;
 				case RequestType.SrvAbort:
-					if (buffer.GetReqResult() != RequestResult.Success) {
+					if (buffer.GetReqResult() != RequestResult.OK) {
 						// We didn't expect this!
 						this.freeSrvTsm(buffer);
 					}
@@ -844,7 +844,7 @@ namespace TeldeTor
 						var reqResult = buffer.GetReqResult();
 						// Success only acknowledges that the request was queued. The real result
 						// arrives later as a CliConfirm.
-						if (reqResult == RequestResult.Success) { break; }
+						if (reqResult == RequestResult.OK) { break; }
 						var ind = buffer.GetIpcReq<TsmIdent>();
 						var conf = this.FreeClientTsm(ind);
 						if (conf == null) {
@@ -857,10 +857,10 @@ namespace TeldeTor
 					break;
 
 				case RequestType.CliUncReq:
-					if (buffer.GetReqResult() != RequestResult.Success) { }
+					if (buffer.GetReqResult() != RequestResult.OK) { }
 					break;
 				case RequestType.CliAbort:
-					if (buffer.GetReqResult() != RequestResult.Success) { }
+					if (buffer.GetReqResult() != RequestResult.OK) { }
 					break;
 				case RequestType.CliAbortInd: {
 						var indication = buffer.GetIpcReq<ClientAbort>();
@@ -879,7 +879,7 @@ namespace TeldeTor
 						}
 
 						var response = new OutBuffer(
-							RequestType.SrvTsmFree, indication.TsmId, 0);
+							RequestType.ConfSrvTsmFree, indication.TsmId, 0);
 						// The exchange races with Response. Only the side that clears the slot
 						// writes to the service.
 						if (Interlocked.CompareExchange(
@@ -903,14 +903,14 @@ namespace TeldeTor
 
 				case RequestType.ConfSrvTsmFree:
 				case RequestType.UncSrvTsmFree:
-					if (buffer.GetReqResult() != RequestResult.Success) {
+					if (buffer.GetReqResult() != RequestResult.OK) {
 						this.ipcFailure("Cannot free TSM {0}", buffer.GetIpcReq<TsmIdent>());
 					}
 					break;
 				case RequestType.SrvResponse:
 					{
 						var result = buffer.GetReqResult();
-						if (result != RequestResult.Success) {
+						if (result != RequestResult.OK) {
 							// If the response could not be sent, the transaction is aborted so
 							// that the remote side is not left waiting.
 							if (result == RequestResult.ApduTooLong) {
@@ -927,7 +927,7 @@ namespace TeldeTor
 				case RequestType.SrvError:
 				case RequestType.SrvReject:
 				case RequestType.SrvAbort:
-					if (buffer.GetReqResult() != RequestResult.Success) {
+					if (buffer.GetReqResult() != RequestResult.OK) {
 						this.freeSrvTsm(buffer);
 					}
 					break;

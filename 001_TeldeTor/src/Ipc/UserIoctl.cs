@@ -119,11 +119,11 @@ namespace TeldeTor.Ipc
         public Address PeerAddress;
         public int Timeout;
         public uint MaxRetries;
-        public uint MaxApduLength;
+        public int MaxApduLength;
         internal byte reserved2;
         public byte WindowSize;
         public ushort Segmentation;
-        public uint MaxSegAccepted;
+        public int MaxSegAccepted;
         public int SegTimeout;
     }
 

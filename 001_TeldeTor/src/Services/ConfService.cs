@@ -10,7 +10,7 @@ using TeldeTor.Types;
 namespace TeldeTor.Services {
 	public abstract class ConfServiceIndication {
 		readonly ServicePoint servicePoint;
-		readonly ConfRequest request;
+		ConfRequest request;
 
 		readonly int maxApduLength;
 		/// <summary>
@@ -63,14 +63,14 @@ namespace TeldeTor.Services {
 
 		public void Reject(RejectReason reason) {
 			OutBuffer buffer = new OutBuffer(
-				RequestType.ServerRejectResp, newResponse(), 1);
+				RequestType.SrvReject, newResponse(), 1);
 			buffer.WriteByte((byte)reason);
 			servicePoint.Response(this, buffer);
 		}
 
 		public void Abort(AbortReason reason) {
 			OutBuffer buffer = new OutBuffer(
-				RequestType.ServerAbortResp, newResponse(), 1);
+				RequestType.SrvAbort, newResponse(), 1);
 			buffer.WriteByte((byte)reason);
 			servicePoint.Response(this, buffer);
 		}
@@ -171,7 +171,7 @@ namespace TeldeTor.Services {
 			internal override void ErrorUnsupportedCharset() {
 				if(typeof(TError) == typeof(TeldeTor.Types.Error))
 					send(new OutBuffer(
-							RequestType.ServerErrorResp, newResponse(), 6),
+							RequestType.SrvError, newResponse(), 6),
 						TeldeTor.Types.Error.Services.CharSetNotSupported);
 				else
 					Reject(RejectReason.Other);
@@ -186,7 +186,7 @@ namespace TeldeTor.Services {
 			/// </summary>
 			public virtual void Error(TError error) {
 				send(new OutBuffer(
-						RequestType.ServerErrorResp, newResponse(),
+						RequestType.SrvError, newResponse(),
 						ErrBufSize, MaxApduLength - 3),
 					error);
 			}
@@ -196,7 +196,7 @@ namespace TeldeTor.Services {
 			/// </summary>
 			public virtual void Response(TAck ack) {
 				send(new OutBuffer(
-						RequestType.ServerAck, newResponse(),
+						RequestType.SrvResponse, newResponse(),
 						RespBufSize, MaxResponseSize),
 					ack);
 			}

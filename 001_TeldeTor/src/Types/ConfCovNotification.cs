@@ -20,7 +20,7 @@ namespace TeldeTor.Types
             /// <summary>
             /// The only encoded field; every property of the request reads through to it.
             /// </summary>
-            [AsnField]
+            [AsnField(null)]
             private CovNotificationParameters parameters;
 
             internal override OutBuffer GetAsn(RemoteDevice device)

@@ -91,8 +91,8 @@ namespace TeldeTor.Types
 
          _objectId = obj;
          _propertyId = prop;
-         // Without an index the whole array is meant, marked by ArrayIndex.FullArray.
-         _arrayIndex = ArrayIndex.FullArray;
+         // Without an index the whole array is meant, marked by ArrayIndex.None.
+         _arrayIndex = ArrayIndex.None;
       }
 
       /// <summary>
@@ -119,7 +119,7 @@ namespace TeldeTor.Types
 
          _objectId = obj;
          _propertyId = prop;
-         _arrayIndex = ArrayIndex.FullArray;
+         _arrayIndex = ArrayIndex.None;
       }
 
       /// <summary>
@@ -150,7 +150,7 @@ namespace TeldeTor.Types
             // With a device present, the index slot is always written, left empty when the whole
             // array is meant, so the device stays fourth: "{obj, prop,, dev}" versus "{obj, prop,
             // 2, dev}".
-            if (_arrayIndex == ArrayIndex.FullArray)
+            if (_arrayIndex == ArrayIndex.None)
                buf.Append(",");
             else
                buf.AppendFormat(", {0}", _arrayIndex);
@@ -159,7 +159,7 @@ namespace TeldeTor.Types
          else
          {
             // With no device, a full-array index is left out entirely, giving "{obj, prop}".
-            if (_arrayIndex != ArrayIndex.FullArray)
+            if (_arrayIndex != ArrayIndex.None)
                buf.AppendFormat(", {0}", _arrayIndex);
          }
 

@@ -189,7 +189,7 @@ namespace TeldeTor.Types
       static bool MatchTag(AsnTag tag)
       {
          // An encoded Error is recognized by an application Enumerated tag at its start.
-         return (tag == AppTag.Enumerated);
+         return (tag == AppTag.Enum);
       }
 
       /// <summary>

@@ -22,7 +22,7 @@ namespace TeldeTor.Types
       private PropertyId propertyId;
 
       /// <summary>
-      /// Not optional here; ArrayIndex.FullArray stands for the whole array.
+      /// Not optional here; ArrayIndex.None stands for the whole array.
       /// </summary>
       [AsnField(2, "propertyArrayIndex")]
       private ArrayIndex arrayIndex;
@@ -80,7 +80,7 @@ namespace TeldeTor.Types
          this.objectId = objectId;
          this.propertyId = propertyId;
          // Without an index, the whole array is meant.
-         this.arrayIndex = ArrayIndex.FullArray;
+         this.arrayIndex = ArrayIndex.None;
       }
 
       /// <summary>
@@ -114,7 +114,7 @@ namespace TeldeTor.Types
          var buf = new StringBuilder(128);
          buf.AppendFormat("{{{0}, {1}", objectId, AsnPropIdName);
          // A full-array index is left out: "{obj, prop}" versus "{obj, prop, 2}".
-         if (arrayIndex != ArrayIndex.FullArray)
+         if (arrayIndex != ArrayIndex.None)
             buf.AppendFormat(", {0}", arrayIndex);
          buf.Append("}");
 

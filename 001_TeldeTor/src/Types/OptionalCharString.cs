@@ -106,7 +106,7 @@ namespace TeldeTor.Types {
         /// Lists the two tags that may start this choice: Null or CharacterString.
         /// </summary>
         private static bool MatchTag(AsnTag tag) {
-            return tag == AppTag.Null || tag == AppTag.CharacterString;
+            return tag == AppTag.Null || tag == AppTag.CharString;
         }
 
         private OptionalCharString(AsnDecoder decoder) {
@@ -116,7 +116,7 @@ namespace TeldeTor.Types {
                 DBNull n;
                 decoder.Read(out n);
                 this.value_ = null;
-            } else if (tag == AppTag.CharacterString) {
+            } else if (tag == AppTag.CharString) {
                 decoder.Read(out this.value_);
             } else {
                 throw new UnknownChoiceException(decoder);

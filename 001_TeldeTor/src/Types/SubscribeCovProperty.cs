@@ -118,7 +118,7 @@ namespace TeldeTor.Types
         }
 
         private static bool MatchTag(AsnTag tag) {
-            return (tag == (AsnTag) 0);
+            return (tag == new AsnTag(0));
         }
 
         private Request (AsnDecoder decoder)
