@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.Reflection;
+using DeviceProperties = VideoOS.CustomDevelopment.BACnetDeviceScan.DeviceProperties;
 
 namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
 {

@@ -131,7 +131,7 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
 
 			ReadProperty.Request rp = new ReadProperty.Request(
 				objectId: DeviceId,
-				propertyId: PropertyId.PROP_OBJECT_LIST);
+				prop: PropertyId.ObjectList);
 
 			_asyncObjectListRead = rp.BeginInvoke(this, ReadObjectListCallback);
 			
@@ -195,7 +195,7 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
 			v = null;
 			if (!_valid) return;
 
-			if (result.RequestStatus == RequestStatus.Timeout || !result.IsSuccess)
+			if (result.RequestStatus == RequestStatus.AwaitConfTimeout || !result.IsSuccess)
 			{
 				// Strange objects can fail to respond.
 				// e.g. JACE network-port objects generate a 'Service-Timeout' error
@@ -215,9 +215,9 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
 						if (r.IsSuccess)
 						{
 							properties.Add(r.PropertyId, r.Value);
-							if (objectId.InstanceNumber == DeviceId.InstanceNumber && r.PropertyId == PropertyId.PROP_OBJECT_NAME)
+							if (objectId == DeviceId && r.PropertyId == PropertyId.ObjectName)
 							{
-								_name = r.Value.ToString();
+								_name = r.Value.Get<string>();
 							}
 						}
 					}
@@ -241,7 +241,7 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
 			_asyncObjectListRead = null;
 			if (!_valid) return;
 
-			if (result.RequestStatus == RequestStatus.Timeout || !result.IsSuccess)
+			if (result.RequestStatus == RequestStatus.AwaitConfTimeout || !result.IsSuccess)
 			{
 				// Strange objects can fail to respond.
 				// e.g. JACE network-port objects generate a 'Service-Timeout' error
@@ -261,9 +261,9 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
 					ReadPropertyMultiple.Request rp = new ReadPropertyMultiple.Request(
 					new ReadAccessSpecification(
 						objectId: o,
-						propertyReferences: new PropertyRef[]
+						propRefs: new PropertyRef[]
 						{
-							PropertyId.PROP_ALL
+							PropertyId.All
 						}));
 
 					ReadPropertyMultipleAsyncResult c = rp.BeginInvoke(this, ReadPropertiesCallback, o);
@@ -288,15 +288,15 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
 			ReadPropertyMultiple.Request rp = new ReadPropertyMultiple.Request(
 					new ReadAccessSpecification(
 						objectId: bacnetObject.ObjectId,
-						propertyReferences: new PropertyRef[]
+						propRefs: new PropertyRef[]
 						{
-							PropertyId.PROP_ALL
+							PropertyId.All
 						}));
 
 			if (bacnetObject.HasPollFilters && !_site.IsDisposing)
 			{
 				result = rp.Invoke(this);
-				if (result != null)
+				if (result != null && result.IsSuccess)
 				{
 					// Verify that property values are the same as ValueEventFilter.
 					foreach (ReadAccessResult rar in result.GetAck().ReadAccessResults)

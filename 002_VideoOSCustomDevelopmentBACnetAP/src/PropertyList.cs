@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using TeldeTor.Types;
+using VideoOS.CustomDevelopment.BACnetDeviceScan;
 
 namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
 {

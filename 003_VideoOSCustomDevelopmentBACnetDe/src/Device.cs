@@ -522,7 +522,7 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 					ret = objId.ObjectType;
 					break;
 
-				case PropertyId.ObjectIdentifier:
+				case PropertyId.ObjectId:
 					ret = objId;
 					break;
 

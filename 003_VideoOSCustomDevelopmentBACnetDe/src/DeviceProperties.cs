@@ -105,7 +105,7 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 			Type type;
 			switch (propertyId)
 			{
-				case PropertyId.ObjectIdentifier:
+				case PropertyId.ObjectId:
 					type = typeof(ObjectId);
 					break;
 
@@ -151,10 +151,10 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 				// For AnalogOutput PriorityArray: index All gives
 				// IEnumerable<PriorityValue<float>>, index 3 gives PriorityValue<float>, and index
 				// 0 has already returned uint.
-				if (arrIndex == ArrayIndex.All)
+				if (arrIndex == ArrayIndex.None)
 					return typeof(IEnumerable<>).MakeGenericType(prop.Type);
 			}
-			else if (arrIndex != ArrayIndex.All)
+			else if (arrIndex != ArrayIndex.None)
 				return null;
 			// Reached both for a scalar read at All and for a single element of an array or list.
 			return prop.Type;
@@ -173,7 +173,7 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		/// </summary>
 		public static Type GetPropertyType(ObjectType objType, PropertyId propId, DeviceProperties device)
 		{
-			return GetPropertyType(objType, propId, ArrayIndex.All, device);
+			return GetPropertyType(objType, propId, ArrayIndex.None, device);
 		}
 
 		/// <summary>
@@ -181,7 +181,7 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		/// </summary>
 		public static Type GetPropertyType(ObjectType objType, PropertyId propId)
 		{
-			return GetPropertyType(objType, propId, ArrayIndex.All, null);
+			return GetPropertyType(objType, propId, ArrayIndex.None, null);
 		}
 
 		/// <summary>
@@ -240,17 +240,17 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
             // the lookup fallback also covers.
             dev.Add(ObjectType.AccessCredential, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
-		{ PropertyId.GlobalIdentifier,               typeof(uint) },
+		{ PropertyId.GlobalId,               typeof(uint) },
 		{ PropertyId.StatusFlags,                    typeof(StatusFlags) },
 		{ PropertyId.Reliability,                    typeof(Reliability) },
 		{ PropertyId.CredentialStatus,               typeof(BinaryPV) },
 		{ PropertyId.ReasonForDisable,               typeof(AccessCredentialDisableReason), PropertyFlags.List },
 		{ PropertyId.ActivationTime,                 typeof(DateTime) },
-		{ PropertyId.ExpirationTime,                 typeof(DateTime) },
+		{ PropertyId.ExpiryTime,                 typeof(DateTime) },
 		{ PropertyId.CredentialDisable,              typeof(AccessCredentialDisable) },
 		{ PropertyId.DaysRemaining,                  typeof(int), PropertyFlags.Optional },
 		{ PropertyId.UsesRemaining,                  typeof(int), PropertyFlags.Optional },
@@ -264,12 +264,12 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.MasterExemption,                typeof(bool), PropertyFlags.Optional },
 		{ PropertyId.PassbackExemption,              typeof(bool), PropertyFlags.Optional },
 		{ PropertyId.OccupancyExemption,             typeof(bool), PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.AccessDoor, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.PresentValue,                   typeof(DoorValue) },
@@ -290,7 +290,7 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.DoorOpenTooLongTime,            typeof(uint) },
 		{ PropertyId.DoorAlarmState,                 typeof(DoorAlarmState), PropertyFlags.Optional },
 		{ PropertyId.MaskedAlarmValues,              typeof(DoorAlarmState), PropertyFlags.List | PropertyFlags.Optional },
-		{ PropertyId.Maintenance_Required,           typeof(Maintenance), PropertyFlags.Optional },
+		{ PropertyId.MaintenanceRequired,           typeof(Maintenance), PropertyFlags.Optional },
 		{ PropertyId.TimeDelay,                      typeof(uint), PropertyFlags.Optional },
 		{ PropertyId.NotificationClass,              typeof(uint), PropertyFlags.Optional },
 		{ PropertyId.AlarmValues,                    typeof(DoorAlarmState), PropertyFlags.List | PropertyFlags.Optional },
@@ -300,49 +300,49 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.AccessRights, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
-		{ PropertyId.GlobalIdentifier,               typeof(uint) },
+		{ PropertyId.GlobalId,               typeof(uint) },
 		{ PropertyId.StatusFlags,                    typeof(StatusFlags) },
 		{ PropertyId.Reliability,                    typeof(Reliability) },
-		{ PropertyId.LogEnable,                      typeof(bool) },
+		{ PropertyId.Enable,                      typeof(bool) },
 		{ PropertyId.Accompaniment,                  typeof(DeviceObjectRef), PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.AccessUser, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
-		{ PropertyId.GlobalIdentifier,               typeof(uint) },
+		{ PropertyId.GlobalId,               typeof(uint) },
 		{ PropertyId.StatusFlags,                    typeof(StatusFlags) },
 		{ PropertyId.Reliability,                    typeof(Reliability) },
 		{ PropertyId.UserType,                       typeof(AccessUserType) },
 		{ PropertyId.UserName,                       typeof(CharString), PropertyFlags.Optional },
-		{ PropertyId.UserExternalIdentifier,         typeof(CharString), PropertyFlags.Optional },
-		{ PropertyId.UserInformationReference,       typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.UserExternalId,         typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.UserInfoRef,       typeof(CharString), PropertyFlags.Optional },
 		{ PropertyId.Members,                        typeof(DeviceObjectRef), PropertyFlags.List | PropertyFlags.Optional },
 		{ PropertyId.MemberOf,                       typeof(DeviceObjectRef), PropertyFlags.List | PropertyFlags.Optional },
 		{ PropertyId.Credentials,                    typeof(DeviceObjectRef), PropertyFlags.List },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.AccessZone, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
-		{ PropertyId.GlobalIdentifier,               typeof(uint) },
+		{ PropertyId.GlobalId,               typeof(uint) },
 		{ PropertyId.OccupancyState,                 typeof(AccessZoneOccupancyState) },
 		{ PropertyId.StatusFlags,                    typeof(StatusFlags) },
 		{ PropertyId.EventState,                     typeof(EventState) },
@@ -370,12 +370,12 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.Accumulator, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.PresentValue,                   typeof(uint) },
@@ -403,14 +403,14 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             // AnalogInput has no priority array. An index on PresentValue therefore has no type,
             // while AnalogOutput below does carry one.
             dev.Add(ObjectType.AnalogInput, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.PresentValue,                   typeof(float) },
@@ -430,19 +430,19 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotificationClass,              typeof(uint), PropertyFlags.Optional },
 		{ PropertyId.HighLimit,                      typeof(float), PropertyFlags.Optional },
 		{ PropertyId.LowLimit,                       typeof(float), PropertyFlags.Optional },
-		{ PropertyId.DeadBand,                       typeof(float), PropertyFlags.Optional },
+		{ PropertyId.Deadband,                       typeof(float), PropertyFlags.Optional },
 		{ PropertyId.LimitEnable,                    typeof(LimitEnable), PropertyFlags.Optional },
 		{ PropertyId.EventEnable,                    typeof(EventTransitionBits), PropertyFlags.Optional },
 		{ PropertyId.AckedTransitions,               typeof(EventTransitionBits), PropertyFlags.Optional },
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.AnalogOutput, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.PresentValue,                   typeof(float) },
@@ -463,21 +463,21 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotificationClass,              typeof(uint), PropertyFlags.Optional },
 		{ PropertyId.HighLimit,                      typeof(float), PropertyFlags.Optional },
 		{ PropertyId.LowLimit,                       typeof(float), PropertyFlags.Optional },
-		{ PropertyId.DeadBand,                       typeof(float), PropertyFlags.Optional },
+		{ PropertyId.Deadband,                       typeof(float), PropertyFlags.Optional },
 		{ PropertyId.LimitEnable,                    typeof(LimitEnable), PropertyFlags.Optional },
 		{ PropertyId.EventEnable,                    typeof(EventTransitionBits), PropertyFlags.Optional },
 		{ PropertyId.AckedTransitions,               typeof(EventTransitionBits), PropertyFlags.Optional },
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             // On value objects the priority array and relinquish default are optional, unlike on
             // the output objects, where both are required.
             dev.Add(ObjectType.AnalogValue, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.PresentValue,                   typeof(float) },
@@ -494,19 +494,19 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotificationClass,              typeof(uint), PropertyFlags.Optional },
 		{ PropertyId.HighLimit,                      typeof(float), PropertyFlags.Optional },
 		{ PropertyId.LowLimit,                       typeof(float), PropertyFlags.Optional },
-		{ PropertyId.DeadBand,                       typeof(float), PropertyFlags.Optional },
+		{ PropertyId.Deadband,                       typeof(float), PropertyFlags.Optional },
 		{ PropertyId.LimitEnable,                    typeof(LimitEnable), PropertyFlags.Optional },
 		{ PropertyId.EventEnable,                    typeof(EventTransitionBits), PropertyFlags.Optional },
 		{ PropertyId.AckedTransitions,               typeof(EventTransitionBits), PropertyFlags.Optional },
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.Averaging, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.MinimumValue,                   typeof(float) },
@@ -518,15 +518,15 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
 		{ PropertyId.AttemptedSamples,               typeof(uint) },
 		{ PropertyId.ValidSamples,                   typeof(uint) },
-		{ PropertyId.ObjectPropertyReference,        typeof(DeviceObjectPropertyRef) },
+		{ PropertyId.ObjectPropertyRef,        typeof(DeviceObjectPropertyRef) },
 		{ PropertyId.WindowInterval,                 typeof(uint) },
 		{ PropertyId.WindowSamples,                  typeof(uint) },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.BinaryInput, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.PresentValue,                   typeof(BinaryPV) },
@@ -552,12 +552,12 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.BinaryOutput, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.PresentValue,                   typeof(BinaryPV) },
@@ -587,12 +587,12 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.BinaryValue, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.PresentValue,                   typeof(BinaryPV) },
@@ -620,14 +620,14 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             // Alarm values here are an array of bit strings, where most other kinds use a list.
             // That difference decides which flag test passes in the type lookup.
             dev.Add(ObjectType.BitStringValue, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
@@ -649,22 +649,22 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.Calendar, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
 		{ PropertyId.PresentValue,                   typeof(bool) },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
-            dev.Add(ObjectType.CharacterStringValue, new PropertyList
+            dev.Add(ObjectType.CharStringValue, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
@@ -684,12 +684,12 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.Command, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
@@ -697,12 +697,12 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.InProcess,                      typeof(bool) },
 		{ PropertyId.AllWritesSuccessful,            typeof(bool) },
 		{ PropertyId.ActionText,                     typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.CredentialDataInput, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
@@ -711,12 +711,12 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.OutOfService,                   typeof(bool) },
 		{ PropertyId.SupportedFormatClasses,         typeof(uint), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.UpdateTime,                     typeof(TimeStamp) },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.DatePatternValue, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
@@ -727,12 +727,12 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.OutOfService,                   typeof(bool), PropertyFlags.Optional },
 		{ PropertyId.PriorityArray,                  typeof(PriorityValue<Date>), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.RelinquishDefault,              typeof(Date), PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.DateValue, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
@@ -743,12 +743,12 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.OutOfService,                   typeof(bool), PropertyFlags.Optional },
 		{ PropertyId.PriorityArray,                  typeof(PriorityValue<Date>), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.RelinquishDefault,              typeof(Date), PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
-            dev.Add(ObjectType.DateTimePatternValue, new PropertyList
+            dev.Add(ObjectType.DatetimePatternValue, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
@@ -759,13 +759,13 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.OutOfService,                   typeof(bool), PropertyFlags.Optional },
 		{ PropertyId.PriorityArray,                  typeof(PriorityValue<DateTimePattern>), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.RelinquishDefault,              typeof(DateTimePattern), PropertyFlags.Optional },
-		{ PropertyId.IsUTC,                          typeof(bool) },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.IsUtc,                          typeof(bool) },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
-            dev.Add(ObjectType.DateTimeValue, new PropertyList
+            dev.Add(ObjectType.DatetimeValue, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
@@ -776,20 +776,20 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.OutOfService,                   typeof(bool), PropertyFlags.Optional },
 		{ PropertyId.PriorityArray,                  typeof(PriorityValue<DateTime>), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.RelinquishDefault,              typeof(DateTime), PropertyFlags.Optional },
-		{ PropertyId.IsUTC,                          typeof(bool) },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.IsUtc,                          typeof(bool) },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             // The Device object's ObjectList is an array of object ids. Reading index 0 gives the
             // object count, and each further index gives one id.
             dev.Add(ObjectType.Device, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.SystemStatus,                   typeof(DeviceStatus) },
 		{ PropertyId.VendorName,                     typeof(CharString) },
-		{ PropertyId.VendorIdentifier,               typeof(ushort) },
+		{ PropertyId.VendorId,               typeof(ushort) },
 		{ PropertyId.ModelName,                      typeof(CharString) },
 		{ PropertyId.FirmwareRevision,               typeof(CharString) },
 		{ PropertyId.ApplicationSoftwareVersion,     typeof(CharString) },
@@ -801,18 +801,18 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.ProtocolObjectTypesSupported,   typeof(BitArray<ObjectTypesSupportedBit>) },
 		{ PropertyId.ObjectList,                     typeof(ObjectId), PropertyFlags.Array },
 		{ PropertyId.StructuredObjectList,           typeof(ObjectId), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.MaxAPDULengthAccepted,          typeof(uint) },
+		{ PropertyId.MaxApduLengthAccepted,          typeof(uint) },
 		{ PropertyId.SegmentationSupported,          typeof(Segmentation) },
 		{ PropertyId.VtClassesSupported,             typeof(VtClass), PropertyFlags.List | PropertyFlags.Optional },
 		{ PropertyId.ActiveVtSessions,               typeof(VtSession), PropertyFlags.List | PropertyFlags.Optional },
 		{ PropertyId.LocalTime,                      typeof(Time), PropertyFlags.Optional },
 		{ PropertyId.LocalDate,                      typeof(Date), PropertyFlags.Optional },
-		{ PropertyId.UTCOffset,                      typeof(int), PropertyFlags.Optional },
+		{ PropertyId.UtcOffset,                      typeof(int), PropertyFlags.Optional },
 		{ PropertyId.DaylightSavingsStatus,          typeof(bool), PropertyFlags.Optional },
-		{ PropertyId.APDUSegmentTimeout,             typeof(uint), PropertyFlags.Optional },
-		{ PropertyId.APDUTimeout,                    typeof(uint) },
+		{ PropertyId.ApduSegmentTimeout,             typeof(uint), PropertyFlags.Optional },
+		{ PropertyId.ApduTimeout,                    typeof(uint) },
 		{ PropertyId.NumberOfApduRetries,            typeof(uint) },
-		{ PropertyId.TimeSynchronizationRecipients,  typeof(Recipient), PropertyFlags.List | PropertyFlags.Optional },
+		{ PropertyId.TimeSyncRecipients,  typeof(Recipient), PropertyFlags.List | PropertyFlags.Optional },
 		{ PropertyId.MaxMaster,                      typeof(Unsigned<IntRange_1_127>), PropertyFlags.Optional },
 		{ PropertyId.MaxInfoFrames,                  typeof(uint), PropertyFlags.Optional },
 		{ PropertyId.DeviceAddressBinding,           typeof(AddressBinding), PropertyFlags.List },
@@ -820,9 +820,9 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.ConfigurationFiles,             typeof(ObjectId), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.LastRestoreTime,                typeof(TimeStamp), PropertyFlags.Optional },
 		{ PropertyId.BackupFailureTimeout,           typeof(ushort), PropertyFlags.Optional },
-		{ PropertyId.Backup_PreparationTime,         typeof(ushort), PropertyFlags.Optional },
-		{ PropertyId.Restore_PreparationTime,        typeof(ushort), PropertyFlags.Optional },
-		{ PropertyId.Restore_CompletionTime,         typeof(ushort), PropertyFlags.Optional },
+		{ PropertyId.BackupPreparationTime,         typeof(ushort), PropertyFlags.Optional },
+		{ PropertyId.RestorePreparationTime,        typeof(ushort), PropertyFlags.Optional },
+		{ PropertyId.RestoreCompletionTime,         typeof(ushort), PropertyFlags.Optional },
 		{ PropertyId.BackupAndRestoreState,          typeof(BackupState), PropertyFlags.Optional },
 		{ PropertyId.ActiveCovSubscriptions,         typeof(CovSubscription), PropertyFlags.List | PropertyFlags.Optional },
 		{ PropertyId.MaxSegmentsAccepted,            typeof(uint), PropertyFlags.Optional },
@@ -830,44 +830,44 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.AutoSlaveDiscovery,             typeof(bool), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.SlaveAddressBinding,            typeof(AddressBinding), PropertyFlags.List | PropertyFlags.Optional },
 		{ PropertyId.ManualSlaveAddressBinding,      typeof(AddressBinding), PropertyFlags.List | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 		{ PropertyId.LastRestartReason,              typeof(RestartReason), PropertyFlags.Optional },
 		{ PropertyId.TimeOfDeviceRestart,            typeof(TimeStamp), PropertyFlags.Optional },
 		{ PropertyId.RestartNotificationRecipients,  typeof(Recipient), PropertyFlags.List | PropertyFlags.Optional },
-		{ PropertyId.UTC_TimeSynchronizationRecipients, typeof(Recipient), PropertyFlags.List | PropertyFlags.Optional },
-		{ PropertyId.TimeSynchronizationInterval,    typeof(uint), PropertyFlags.Optional },
+		{ PropertyId.UtcTimeSyncRecipients, typeof(Recipient), PropertyFlags.List | PropertyFlags.Optional },
+		{ PropertyId.TimeSyncInterval,    typeof(uint), PropertyFlags.Optional },
 		{ PropertyId.AlignIntervals,                 typeof(bool), PropertyFlags.Optional },
 		{ PropertyId.IntervalOffset,                 typeof(uint), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.EventEnrollment, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
 		{ PropertyId.EventType,                      typeof(EventType) },
 		{ PropertyId.NotifyType,                     typeof(NotifyType) },
-		{ PropertyId.ObjectPropertyReference,        typeof(DeviceObjectPropertyRef) },
+		{ PropertyId.ObjectPropertyRef,        typeof(DeviceObjectPropertyRef) },
 		{ PropertyId.EventState,                     typeof(EventState) },
 		{ PropertyId.EventEnable,                    typeof(EventTransitionBits) },
 		{ PropertyId.AckedTransitions,               typeof(EventTransitionBits) },
 		{ PropertyId.NotificationClass,              typeof(uint) },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.EventLog, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
 		{ PropertyId.StatusFlags,                    typeof(StatusFlags) },
 		{ PropertyId.EventState,                     typeof(EventState) },
 		{ PropertyId.Reliability,                    typeof(Reliability), PropertyFlags.Optional },
-		{ PropertyId.LogEnable,                      typeof(bool) },
+		{ PropertyId.Enable,                      typeof(bool) },
 		{ PropertyId.StartTime,                      typeof(DateTime), PropertyFlags.Optional },
 		{ PropertyId.StopTime,                       typeof(DateTime), PropertyFlags.Optional },
 		{ PropertyId.StopWhenFull,                   typeof(bool) },
@@ -883,12 +883,12 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.File, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
@@ -899,12 +899,12 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.ReadOnly,                       typeof(bool) },
 		{ PropertyId.FileAccessMethod,               typeof(FileAccessMethod) },
 		{ PropertyId.RecordCount,                    typeof(uint), PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.GlobalGroup, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
@@ -917,7 +917,7 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.OutOfService,                   typeof(bool) },
 		{ PropertyId.UpdateInterval,                 typeof(uint), PropertyFlags.Optional },
 		{ PropertyId.RequestedUpdateInterval,        typeof(uint), PropertyFlags.Optional },
-		{ PropertyId.COVResubscriptionInterval,      typeof(uint), PropertyFlags.Optional },
+		{ PropertyId.CovResubscriptionInterval,      typeof(uint), PropertyFlags.Optional },
 		{ PropertyId.TimeDelay,                      typeof(uint), PropertyFlags.Optional },
 		{ PropertyId.NotificationClass,              typeof(uint), PropertyFlags.Optional },
 		{ PropertyId.EventEnable,                    typeof(EventTransitionBits), PropertyFlags.Optional },
@@ -925,25 +925,25 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.COVUPeriod,                     typeof(uint), PropertyFlags.Optional },
-		{ PropertyId.COVURecipients,                 typeof(Recipient), PropertyFlags.List | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.CovuPeriod,                     typeof(uint), PropertyFlags.Optional },
+		{ PropertyId.CovuRecipients,                 typeof(Recipient), PropertyFlags.List | PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             // A Group's present value is a list of read results, not a scalar.
             dev.Add(ObjectType.Group, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
 		{ PropertyId.PresentValue,                   typeof(ReadAccessResult), PropertyFlags.List },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.IntegerValue, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
@@ -960,19 +960,19 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotificationClass,              typeof(uint), PropertyFlags.Optional },
 		{ PropertyId.HighLimit,                      typeof(int), PropertyFlags.Optional },
 		{ PropertyId.LowLimit,                       typeof(int), PropertyFlags.Optional },
-		{ PropertyId.DeadBand,                       typeof(uint), PropertyFlags.Optional },
+		{ PropertyId.Deadband,                       typeof(uint), PropertyFlags.Optional },
 		{ PropertyId.LimitEnable,                    typeof(LimitEnable), PropertyFlags.Optional },
 		{ PropertyId.EventEnable,                    typeof(EventTransitionBits), PropertyFlags.Optional },
 		{ PropertyId.AckedTransitions,               typeof(EventTransitionBits), PropertyFlags.Optional },
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.LargeAnalogValue, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
@@ -989,21 +989,21 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotificationClass,              typeof(uint), PropertyFlags.Optional },
 		{ PropertyId.HighLimit,                      typeof(double), PropertyFlags.Optional },
 		{ PropertyId.LowLimit,                       typeof(double), PropertyFlags.Optional },
-		{ PropertyId.DeadBand,                       typeof(double), PropertyFlags.Optional },
+		{ PropertyId.Deadband,                       typeof(double), PropertyFlags.Optional },
 		{ PropertyId.LimitEnable,                    typeof(LimitEnable), PropertyFlags.Optional },
 		{ PropertyId.EventEnable,                    typeof(EventTransitionBits), PropertyFlags.Optional },
 		{ PropertyId.AckedTransitions,               typeof(EventTransitionBits), PropertyFlags.Optional },
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             // LifeSafetyPoint carries Maintenance_Required as Maintenance, while LifeSafetyZone
             // below carries it as bool, so the type depends on the object kind.
             dev.Add(ObjectType.LifeSafetyPoint, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.PresentValue,                   typeof(LifeSafetyState) },
@@ -1026,19 +1026,19 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.SilencedState,                  typeof(SilencedState) },
+		{ PropertyId.Silenced,                  typeof(SilencedState) },
 		{ PropertyId.OperationExpected,              typeof(LifeSafetyOperationType) },
-		{ PropertyId.Maintenance_Required,           typeof(Maintenance), PropertyFlags.Optional },
+		{ PropertyId.MaintenanceRequired,           typeof(Maintenance), PropertyFlags.Optional },
 		{ PropertyId.Setting,                        typeof(byte), PropertyFlags.Optional },
 		{ PropertyId.DirectReading,                  typeof(float), PropertyFlags.Optional },
 		{ PropertyId.Units,                          typeof(EngineeringUnits), PropertyFlags.Optional },
 		{ PropertyId.MemberOf,                       typeof(DeviceObjectRef), PropertyFlags.List | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.LifeSafetyZone, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.PresentValue,                   typeof(LifeSafetyState) },
@@ -1061,17 +1061,17 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.SilencedState,                  typeof(SilencedState) },
+		{ PropertyId.Silenced,                  typeof(SilencedState) },
 		{ PropertyId.OperationExpected,              typeof(LifeSafetyOperationType) },
-		{ PropertyId.Maintenance_Required,           typeof(bool), PropertyFlags.Optional },
+		{ PropertyId.MaintenanceRequired,           typeof(bool), PropertyFlags.Optional },
 		{ PropertyId.ZoneMembers,                    typeof(DeviceObjectRef), PropertyFlags.List },
 		{ PropertyId.MemberOf,                       typeof(DeviceObjectRef), PropertyFlags.List | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.LoadControl, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
@@ -1083,7 +1083,7 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.StartTime,                      typeof(DateTime) },
 		{ PropertyId.ShedDuration,                   typeof(uint) },
 		{ PropertyId.DutyWindow,                     typeof(uint) },
-		{ PropertyId.LogEnable,                      typeof(bool) },
+		{ PropertyId.Enable,                      typeof(bool) },
 		{ PropertyId.FullDutyBaseline,               typeof(float), PropertyFlags.Optional },
 		{ PropertyId.ShedLevels,                     typeof(uint), PropertyFlags.Array },
 		{ PropertyId.ShedLevelDescriptions,          typeof(CharString), PropertyFlags.Array },
@@ -1094,12 +1094,12 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.Loop, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.PresentValue,                   typeof(float) },
@@ -1110,8 +1110,8 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.OutOfService,                   typeof(bool) },
 		{ PropertyId.UpdateInterval,                 typeof(uint), PropertyFlags.Optional },
 		{ PropertyId.OutputUnits,                    typeof(EngineeringUnits) },
-		{ PropertyId.ManipulatedVariableReference,   typeof(ObjectPropertyRef) },
-		{ PropertyId.ControlledVariableReference,    typeof(ObjectPropertyRef) },
+		{ PropertyId.ManipulatedVariableRef,   typeof(ObjectPropertyRef) },
+		{ PropertyId.ControlledVariableRef,    typeof(ObjectPropertyRef) },
 		{ PropertyId.ControlledVariableValue,        typeof(float) },
 		{ PropertyId.ControlledVariableUnits,        typeof(EngineeringUnits) },
 		{ PropertyId.Setpoint,                       typeof(float) },
@@ -1125,23 +1125,23 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.Bias,                           typeof(float), PropertyFlags.Optional },
 		{ PropertyId.MaximumOutput,                  typeof(float), PropertyFlags.Optional },
 		{ PropertyId.MinimumOutput,                  typeof(float), PropertyFlags.Optional },
-		{ PropertyId.Priority_For_Writing,           typeof(Unsigned<IntRange_1_16>) },
+		{ PropertyId.PriorityForWriting,           typeof(Unsigned<IntRange_1_16>) },
 		{ PropertyId.CovIncrement,                   typeof(float), PropertyFlags.Optional },
 		{ PropertyId.TimeDelay,                      typeof(uint), PropertyFlags.Optional },
 		{ PropertyId.NotificationClass,              typeof(uint), PropertyFlags.Optional },
 		{ PropertyId.ErrorLimit,                     typeof(float), PropertyFlags.Optional },
-		{ PropertyId.DeadBand,                       typeof(float), PropertyFlags.Optional },
+		{ PropertyId.Deadband,                       typeof(float), PropertyFlags.Optional },
 		{ PropertyId.EventEnable,                    typeof(EventTransitionBits), PropertyFlags.Optional },
 		{ PropertyId.AckedTransitions,               typeof(EventTransitionBits), PropertyFlags.Optional },
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.MultiStateInput, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.PresentValue,                   typeof(uint) },
@@ -1162,12 +1162,12 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.MultiStateOutput, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.PresentValue,                   typeof(uint) },
@@ -1189,12 +1189,12 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.MultiStateValue, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.PresentValue,                   typeof(uint) },
@@ -1216,12 +1216,12 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.NetworkSecurity, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
@@ -1234,24 +1234,24 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.UpdateKeySetTimeout,            typeof(ushort) },
 		{ PropertyId.SupportedSecurityAlgorithms,    typeof(byte), PropertyFlags.List },
 		{ PropertyId.DoNotHide,                      typeof(bool) },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.NotificationClass, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
 		{ PropertyId.NotificationClass,              typeof(uint) },
 		{ PropertyId.Priority,                       typeof(uint), PropertyFlags.Array },
 		{ PropertyId.AckRequired,                    typeof(EventTransitionBits) },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.OctetStringValue, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
@@ -1262,12 +1262,12 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.OutOfService,                   typeof(bool), PropertyFlags.Optional },
 		{ PropertyId.PriorityArray,                  typeof(PriorityValue<OctetString>), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.RelinquishDefault,              typeof(OctetString), PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.PositiveIntegerValue, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
@@ -1284,19 +1284,19 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotificationClass,              typeof(uint), PropertyFlags.Optional },
 		{ PropertyId.HighLimit,                      typeof(uint), PropertyFlags.Optional },
 		{ PropertyId.LowLimit,                       typeof(uint), PropertyFlags.Optional },
-		{ PropertyId.DeadBand,                       typeof(uint), PropertyFlags.Optional },
+		{ PropertyId.Deadband,                       typeof(uint), PropertyFlags.Optional },
 		{ PropertyId.LimitEnable,                    typeof(LimitEnable), PropertyFlags.Optional },
 		{ PropertyId.EventEnable,                    typeof(EventTransitionBits), PropertyFlags.Optional },
 		{ PropertyId.AckedTransitions,               typeof(EventTransitionBits), PropertyFlags.Optional },
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.Program, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.ProgramState,                   typeof(ProgramState) },
@@ -1309,17 +1309,17 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.StatusFlags,                    typeof(StatusFlags) },
 		{ PropertyId.Reliability,                    typeof(Reliability), PropertyFlags.Optional },
 		{ PropertyId.OutOfService,                   typeof(bool) },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.PulseConverter, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
 		{ PropertyId.PresentValue,                   typeof(float) },
-		{ PropertyId.InputReference,                 typeof(ObjectPropertyRef), PropertyFlags.Optional },
+		{ PropertyId.InputRef,                 typeof(ObjectPropertyRef), PropertyFlags.Optional },
 		{ PropertyId.StatusFlags,                    typeof(StatusFlags) },
 		{ PropertyId.EventState,                     typeof(EventState) },
 		{ PropertyId.Reliability,                    typeof(Reliability), PropertyFlags.Optional },
@@ -1337,50 +1337,50 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.TimeDelay,                      typeof(uint), PropertyFlags.Optional },
 		{ PropertyId.HighLimit,                      typeof(float), PropertyFlags.Optional },
 		{ PropertyId.LowLimit,                       typeof(float), PropertyFlags.Optional },
-		{ PropertyId.DeadBand,                       typeof(float), PropertyFlags.Optional },
+		{ PropertyId.Deadband,                       typeof(float), PropertyFlags.Optional },
 		{ PropertyId.LimitEnable,                    typeof(LimitEnable), PropertyFlags.Optional },
 		{ PropertyId.EventEnable,                    typeof(EventTransitionBits), PropertyFlags.Optional },
 		{ PropertyId.AckedTransitions,               typeof(EventTransitionBits), PropertyFlags.Optional },
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             // Schedule values use AnyValue, because the present value takes whatever type the
             // scheduled properties have.
             dev.Add(ObjectType.Schedule, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.PresentValue,                   typeof(AnyValue) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
 		{ PropertyId.ScheduleDefault,                typeof(AnyValue) },
-		{ PropertyId.ListOfObjectPropertyReferences, typeof(DeviceObjectPropertyRef), PropertyFlags.List },
-		{ PropertyId.Priority_For_Writing,           typeof(Unsigned<IntRange_1_16>) },
+		{ PropertyId.ListOfObjectPropertyRefs, typeof(DeviceObjectPropertyRef), PropertyFlags.List },
+		{ PropertyId.PriorityForWriting,           typeof(Unsigned<IntRange_1_16>) },
 		{ PropertyId.StatusFlags,                    typeof(StatusFlags) },
 		{ PropertyId.Reliability,                    typeof(Reliability) },
 		{ PropertyId.OutOfService,                   typeof(bool) },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.StructuredView, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
 		{ PropertyId.NodeType,                       typeof(NodeType) },
-		{ PropertyId.NodeSubType,                    typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.NodeSubtype,                    typeof(CharString), PropertyFlags.Optional },
 		{ PropertyId.SubordinateList,                typeof(DeviceObjectRef), PropertyFlags.Array },
 		{ PropertyId.SubordinateAnnotations,         typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.TimePatternValue, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
@@ -1391,12 +1391,12 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.OutOfService,                   typeof(bool), PropertyFlags.Optional },
 		{ PropertyId.PriorityArray,                  typeof(PriorityValue<Time>), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.RelinquishDefault,              typeof(Time), PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             dev.Add(ObjectType.TimeValue, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
@@ -1407,23 +1407,23 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.OutOfService,                   typeof(bool), PropertyFlags.Optional },
 		{ PropertyId.PriorityArray,                  typeof(PriorityValue<Time>), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.RelinquishDefault,              typeof(Time), PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             // StatusFlags and Reliability come last here. Order within a list does not matter to
             // the lookups, which work by key.
             dev.Add(ObjectType.TrendLog, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
-		{ PropertyId.LogEnable,                      typeof(bool) },
+		{ PropertyId.Enable,                      typeof(bool) },
 		{ PropertyId.StartTime,                      typeof(DateTime), PropertyFlags.Optional },
 		{ PropertyId.StopTime,                       typeof(DateTime), PropertyFlags.Optional },
 		{ PropertyId.LogDeviceObjectProperty,        typeof(DeviceObjectPropertyRef), PropertyFlags.Optional },
 		{ PropertyId.LogInterval,                    typeof(uint), PropertyFlags.Optional },
-		{ PropertyId.COVResubscriptionInterval,      typeof(uint), PropertyFlags.Optional },
+		{ PropertyId.CovResubscriptionInterval,      typeof(uint), PropertyFlags.Optional },
 		{ PropertyId.StopWhenFull,                   typeof(bool) },
 		{ PropertyId.BufferSize,                     typeof(uint) },
 		{ PropertyId.RecordCount,                    typeof(uint) },
@@ -1438,7 +1438,7 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 		{ PropertyId.LoggingType,                    typeof(LoggingType) },
 		{ PropertyId.AlignIntervals,                 typeof(bool), PropertyFlags.Optional },
 		{ PropertyId.IntervalOffset,                 typeof(uint), PropertyFlags.Optional },
@@ -1449,14 +1449,14 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 
             dev.Add(ObjectType.TrendLogMultiple, new PropertyList
 	{
-		{ PropertyId.ObjectIdentifier,               typeof(ObjectId) },
+		{ PropertyId.ObjectId,               typeof(ObjectId) },
 		{ PropertyId.ObjectName,                     typeof(CharString) },
 		{ PropertyId.ObjectType,                     typeof(ObjectType) },
 		{ PropertyId.Description,                    typeof(CharString), PropertyFlags.Optional },
 		{ PropertyId.StatusFlags,                    typeof(StatusFlags) },
 		{ PropertyId.EventState,                     typeof(EventState) },
 		{ PropertyId.Reliability,                    typeof(Reliability), PropertyFlags.Optional },
-		{ PropertyId.LogEnable,                      typeof(bool) },
+		{ PropertyId.Enable,                      typeof(bool) },
 		{ PropertyId.StartTime,                      typeof(DateTime), PropertyFlags.Optional },
 		{ PropertyId.StopTime,                       typeof(DateTime), PropertyFlags.Optional },
 		{ PropertyId.LogDeviceObjectProperty,        typeof(DeviceObjectPropertyRef), PropertyFlags.Array },
@@ -1478,7 +1478,7 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		{ PropertyId.NotifyType,                     typeof(NotifyType), PropertyFlags.Optional },
 		{ PropertyId.EventTimeStamps,                typeof(TimeStamp), PropertyFlags.Array | PropertyFlags.Optional },
 		{ PropertyId.EventMessageTexts,              typeof(CharString), PropertyFlags.Array | PropertyFlags.Optional },
-		{ PropertyId.Profile_Name,                   typeof(CharString), PropertyFlags.Optional },
+		{ PropertyId.ProfileName,                   typeof(CharString), PropertyFlags.Optional },
 	});
 
             // Published last, so any later static lookup sees the complete table.

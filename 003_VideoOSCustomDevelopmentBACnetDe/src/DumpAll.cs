@@ -28,7 +28,7 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 
 			// Registers how the Device object's ObjectTypesSupported value is decoded for display.
 			Dumper.Set(ObjectType.Device,
-				PropertyId.ObjectTypesSupported,
+				PropertyId.ProtocolObjectTypesSupported,
 				typeof(BitArray<ObjectTypesSupportedBit>)
 			);
 		}

@@ -1,7 +1,7 @@
 using System;
 using TeldeTor.Asn;
 
-namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
+namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 {
 	/// <summary>
 	/// Supplies the inclusive bounds used by Unsigned&lt;TRange&gt; to check values.
@@ -66,7 +66,7 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
 
 		private static bool MatchTag(AsnTag tag)
 		{
-			return tag == TeldeTor.Asn.AppTag.UnsignedInt;
+			return tag == TeldeTor.Asn.AppTag.Unsigned;
 		}
 
 		public override string ToString()

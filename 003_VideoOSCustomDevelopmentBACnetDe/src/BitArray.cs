@@ -3,7 +3,7 @@ using System.Collections;
 using System.Reflection;
 using TeldeTor.Asn;
 
-namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
+namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 {
 	class BitArray<TEnum> : IAsnPrimitiveSerializable where TEnum: IConvertible
 	{
@@ -40,6 +40,10 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
 		/// Copies clone the inner array, so changes to a copy never touch the source.
 		/// </summary>
 		public BitArray(BitArray<TEnum> copy) { array = (BitArray)copy.array.Clone(); }
+		/// <summary>
+		/// Decoding constructor, the one the stack's decoder looks for.
+		/// </summary>
+		BitArray(AsnDecoder decoder) { decoder.Read(out array); }
 
 		public int Length { get { return array.Length; } }
 		public bool Get(int index) { return array.Get(index); }
