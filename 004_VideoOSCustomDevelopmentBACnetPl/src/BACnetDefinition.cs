@@ -81,6 +81,21 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin
         }
 
         /// <summary>
+        /// Fills the lists: the options page, the tree of BACnet objects with their properties (both
+        /// item managers share the options page for the client settings) and both background plug-ins.
+        /// </summary>
+        public override void Init()
+        {
+            BACnetToolsOptionsDialogPlugin optionsPlugin = new BACnetToolsOptionsDialogPlugin();
+            _toolOptionsPlugins.Add(optionsPlugin);
+            ItemNode propertyNode = new ItemNode(BACnetPropertyKind, Properties.Resources.BACnetProperty, _wspTreeNodeImage, Properties.Resources.BACnetProperties, _wspTreeNodeImage, new BACnetItemManager(optionsPlugin, BACnetPropertyKind), new List<ItemNode>());
+            _itemNodes.Add(new ItemNode(BACnetObjectKind, Properties.Resources.BACnetObject, TreeNodeImage, Properties.Resources.BACnetObjects, _topTreeNodeImage, new BACnetItemManager(optionsPlugin, BACnetObjectKind), new List<ItemNode> { propertyNode }));
+            _backgroundPlugins.Add(new Background.BACnetBackgroundPlugin());
+            _backgroundPlugins.Add(new BackgroundServer.BACnetDeviceBackgroundPlugin());
+            _messageIdStrings.Add(BACnetConfigurationSettingsChanged);
+        }
+
+        /// <summary>
         /// Clears rather than replaces the lists, so any caller still holding a reference sees them
         /// empty after Close.
         /// </summary>

@@ -93,7 +93,7 @@ namespace TeldeTor.Tests
 		public void WhoIsIsAnsweredByIAmThroughTheServersHandler()
 		{
 			ServicePoint server = null;
-			server = bound(h => h.Set<WhoIs.Indication>(ind => {
+			server = bound(h => h.Set((WhoIs.Indication ind) => {
 				var r = ind.Request.DeviceInstanceRange;
 				if (r == null || (r.LowLimit <= 1234 && 1234 <= r.HighLimit))
 					new IAm.Request(1234, server.ApduProperties.MaxApduLength, Segmentation.Both, 784).Send(new Broadcast(server, Broadcast.GlobalNet));
@@ -205,7 +205,7 @@ namespace TeldeTor.Tests
 		public void SubscribeCovThenConfirmedAndUnconfirmedNotificationsReachTheSubscriber()
 		{
 			var subscribed = new TaskCompletionSource<SubscribeCov.Indication>();
-			var server = bound(h => h.Set<SubscribeCov.Indication>(ind => { ind.Response(); subscribed.TrySetResult(ind); }));
+			var server = bound(h => h.Set((SubscribeCov.Indication ind) => { ind.Response(); subscribed.TrySetResult(ind); }));
 			var conf = new TaskCompletionSource<ConfCovNotification.Request>();
 			var unconf = new TaskCompletionSource<UnconfCovNotification.Request>();
 			var client = bound(h => {

@@ -111,21 +111,6 @@ namespace TeldeTor.Services
 		}
 
 		/// <summary>
-		/// Specify the handler for the service whose indication type is T (one of the Set overloads below).
-		/// </summary>
-		public void Set<T>(Action<T> handler)
-		{
-			var m = typeof(ServiceHandlers).GetMethod("Set", new[] { typeof(Action<T>) });
-			if (m == null || m.IsGenericMethodDefinition)
-				throw new ArgumentException("No service has the indication type " + typeof(T), "handler");
-			try {
-				m.Invoke(this, new object[] { handler });
-			} catch (System.Reflection.TargetInvocationException e) {
-				throw e.InnerException;
-			}
-		}
-
-		/// <summary>
 		/// Specify the handler for confirmed BACnet COV notifications.
 		/// </summary>
 		public void Set(Action<ConfCovNotification.Indication> confCovNotification)

@@ -14,6 +14,7 @@ using VideoOS.Platform;
 using VideoOS.Platform.Admin;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Messaging;
+using EventType = VideoOS.Platform.Data.EventType;
 
 namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
 {
@@ -118,6 +119,14 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
             LoadConfigurationSettings();
             // No reply is sent to the messaging system; the handler only reloads the settings.
             return null;
+        }
+
+        /// <summary>
+        /// The user changed the detail page: tell the host, so that it offers to save.
+        /// </summary>
+        private void ConfigurationChangedByUserHandler(object sender, EventArgs e)
+        {
+            NotifyUserChanged();
         }
 
         /// <summary>
@@ -616,22 +625,22 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
                 // The MAC address is the fallback display name. It is replaced by "device.object"
                 // only when both names are known, for example "AHU1.SupplyTemp".
                 string mac = bacnetObject.Device.Address.Mac.ToString();
-                if (bacnetObject.DeviceProperties.ContainsKey(PropertyId.PROP_OBJECT_NAME) &&
-                    bacnetObject.Properties.ContainsKey(PropertyId.PROP_OBJECT_NAME))
+                if (bacnetObject.DeviceProperties.ContainsKey(PropertyId.ObjectName) &&
+                    bacnetObject.Properties.ContainsKey(PropertyId.ObjectName))
                 {
-                    mac = bacnetObject.DeviceProperties[PropertyId.PROP_OBJECT_NAME].Item2 + "." + bacnetObject.Properties[PropertyId.PROP_OBJECT_NAME].Item2;
+                    mac = bacnetObject.DeviceProperties[PropertyId.ObjectName].Item2 + "." + bacnetObject.Properties[PropertyId.ObjectName].Item2;
                 }
                 CurrentItem = new Item(suggestedFQID, mac);
-                if (bacnetObject.DeviceProperties.ContainsKey(PropertyId.PROP_OBJECT_NAME))
+                if (bacnetObject.DeviceProperties.ContainsKey(PropertyId.ObjectName))
                 {
-                    CurrentItem.Properties[Constants.OBJPROP_DEVICENAME] = bacnetObject.DeviceProperties[PropertyId.PROP_OBJECT_NAME].Item2;
+                    CurrentItem.Properties[Constants.OBJPROP_DEVICENAME] = bacnetObject.DeviceProperties[PropertyId.ObjectName].Item2;
                 }
                 // Device ID, object type and object instance are always stored.
                 // ValidateAddUserControl relies on these three keys to detect duplicates.
                 CurrentItem.Properties[Constants.OBJPROP_DEVICEID] = bacnetObject.Device.DeviceId.InstanceNumber.ToString();
-                if (bacnetObject.Properties.ContainsKey(PropertyId.PROP_OBJECT_NAME))
+                if (bacnetObject.Properties.ContainsKey(PropertyId.ObjectName))
                 {
-                    CurrentItem.Properties[Constants.OBJPROP_OBJECTNAME] = bacnetObject.Properties[PropertyId.PROP_OBJECT_NAME].Item2;
+                    CurrentItem.Properties[Constants.OBJPROP_OBJECTNAME] = bacnetObject.Properties[PropertyId.ObjectName].Item2;
                 }
                 CurrentItem.Properties[Constants.OBJPROP_OBJECTTYPE] = bacnetObject.ObjectId.ObjectType.ToString();
                 CurrentItem.Properties[Constants.OBJPROP_OBJECTID] = bacnetObject.ObjectId.InstanceNumber.ToString();

@@ -249,6 +249,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
                             // The flag is cleared only after a successful save, so a failed save
                             // is attempted again next time.
                             _toolsOptionsDialogUserControl.SettingsChanged = false;
+                            EnvironmentManager.Instance.PostMessage(new VideoOS.Platform.Messaging.Message(BACnetDefinition.BACnetConfigurationSettingsChanged));
                             return wasSavedOk;
                         }
                         return false;

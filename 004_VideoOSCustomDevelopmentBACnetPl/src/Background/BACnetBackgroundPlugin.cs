@@ -13,7 +13,6 @@ using VideoOS.Platform.Messaging;
 
 using VideoOS.CustomDevelopment.BACnetPlugin;
 using VideoOS.CustomDevelopment.BACnetPlugin.Common;
-using VideoOS.CustomDevelopment.BACnetPlugin.Locale;
 using VideoOS.CustomDevelopment.BACnetAPIWrapper;
 
 using System.Xml.Serialization;

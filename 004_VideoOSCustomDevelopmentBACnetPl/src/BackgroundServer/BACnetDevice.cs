@@ -56,11 +56,11 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
             }
 
             // Setup the service handlers
-            _servicePoint.ServiceHandlers.Set<WhoIs.Indication>( WhoIsHandler );
-            _servicePoint.ServiceHandlers.Set<ReadProperty.Indication>( ReadPropertyHandler );
-            _servicePoint.ServiceHandlers.Set<WriteProperty.Indication>( WritePropertyHandler );
-            _servicePoint.ServiceHandlers.Set<ReadPropertyMultiple.Indication>( ReadPropertyMultiple );
-            _servicePoint.ServiceHandlers.Set<SubscribeCov.Indication>( SubscribeCov );
+            _servicePoint.ServiceHandlers.Set( WhoIsHandler );
+            _servicePoint.ServiceHandlers.Set( ReadPropertyHandler );
+            _servicePoint.ServiceHandlers.Set( WritePropertyHandler );
+            _servicePoint.ServiceHandlers.Set( ReadPropertyMultiple );
+            _servicePoint.ServiceHandlers.Set( SubscribeCov );
 
             // Bind only after service handlers
             _servicePoint.Bind();
@@ -191,7 +191,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
         /// </summary>
         public void SetCameraEvent( Guid objectGuid, DateTime timestamp, string message, uint nState )
         {
-            BACnetObject obj = _BACDef.GetObject( ObjectType.OidtVideosCameraEvents, objectGuid );
+            BACnetObject obj = _BACDef.GetObject( BACnetObject.CameraObjectType, objectGuid );
 
             if( obj == null )
             {
@@ -211,7 +211,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
         /// </summary>
         public void SetTriggerIndication( Guid objectGuid, DateTime timestamp )
         {
-            BACnetObject obj = _BACDef.GetObject( ObjectType.OidtVideosTrigger, objectGuid );
+            BACnetObject obj = _BACDef.GetObject( BACnetObject.TriggerEventObjectType, objectGuid );
 
             if( obj == null )
             {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using VideoOS.CustomDevelopment.BACnetPlugin.Common;
 using TeldeTor;
-using TeldeTor.Serialize;
 
 namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
 {
@@ -51,8 +50,8 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
             _properties.Add(TeldeTor.Types.PropertyId.ObjectType,
                     new BACnetProperty(TeldeTor.Types.PropertyId.ObjectType, TeldeTor.Types.AnyValue.New<TeldeTor.Types.ObjectType>(objType)));
 
-            _properties.Add(TeldeTor.Types.PropertyId.ObjectIdentifier,
-                    new BACnetProperty(TeldeTor.Types.PropertyId.ObjectIdentifier, TeldeTor.Types.AnyValue.New<TeldeTor.Types.ObjectId>(_objectId)));
+            _properties.Add(TeldeTor.Types.PropertyId.ObjectId,
+                    new BACnetProperty(TeldeTor.Types.PropertyId.ObjectId, TeldeTor.Types.AnyValue.New<TeldeTor.Types.ObjectId>(_objectId)));
 
             _properties.Add(TeldeTor.Types.PropertyId.ObjectName,
                     new BACnetProperty(TeldeTor.Types.PropertyId.ObjectName, TeldeTor.Types.AnyValue.New<String>(objName)));
@@ -79,7 +78,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
             List<TeldeTor.Types.PropertyId> currPropIds = new List<TeldeTor.Types.PropertyId>()
             {
                 TeldeTor.Types.PropertyId.ObjectType,
-                TeldeTor.Types.PropertyId.ObjectIdentifier,
+                TeldeTor.Types.PropertyId.ObjectId,
                 TeldeTor.Types.PropertyId.ObjectName,
                 TeldeTor.Types.PropertyId.PropertyList
             };

@@ -14,6 +14,27 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Common
 
         public const string Log_Name = "BACnet";
 
+        /// <summary>
+        /// Log priorities for Logger.LogDebug; they equal LogLevel.iLevels.
+        /// </summary>
+        internal const int LOGLEVEL_INFO = (int)LogLevel.iLevels.LOG_INFO;
+        internal const int LOGLEVEL_DEBUG = (int)LogLevel.iLevels.LOG_DEBUG;
+
+        /// <summary>
+        /// Option keys as the options dialog saves them.
+        /// </summary>
+        internal const string ClientSetting_Enabled = "Enabled";
+        internal const string ClientSetting_ApduTimeout = "ApduTimeout";
+        internal const string ClientSetting_MaxRetries = "MaxRetries";
+        internal const string ClientSetting_ClientTsmPoolSize = "ClientTsmPoolSize";
+        internal const string ClientSetting_MaxApduLength = "MaxApduLength";
+        internal const string ClientSetting_Segmentation = "Segmentation";
+        internal const string ClientSetting_WindowSize = "WindowSize";
+        internal const string ClientSetting_SegmentTimeout = "SegmentTimeout";
+        internal const string ClientSetting_PollTimerInterval = "PollTimerInterval";
+        internal const string ClientSetting_CovLifetime = "CovLifetime";
+        internal const string ClientSetting_WhoIsInterval = "WhoIsInterval";
+
         internal static bool ClientSettingDefaultEnabled = true;
         internal static int ClientSettingDefaultWhoIsInterval = 3600;
         internal static int ClientSettingDefaultPollTimerInterval = 3;

@@ -8,6 +8,16 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Common
     /// </summary>
     public class LogLevel
     {
+        /// <summary>
+        /// Levels compared with Level; 2 is the default.
+        /// </summary>
+        public enum iLevels
+        {
+            LOG_INFO = 2,
+            LOG_DEBUG = 3,
+            LOG_VERBOSE1 = 4
+        }
+
         #region Private attributes
         private static LogLevel instance;
         private int? _logLevel = null;

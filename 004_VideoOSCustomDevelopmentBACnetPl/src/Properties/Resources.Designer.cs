@@ -483,11 +483,11 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Milestone Mapping.
+        ///   Looks up a localized string similar to VMS Mapping.
         /// </summary>
         internal static string ObjectDetailsUserControlMilestoneMapping {
             get {
-                return ResourceManager.GetString("ObjectDetailsUserControlMilestoneMapping", resourceCulture);
+                return ResourceManager.GetString("ObjectDetailsUserControlHostMapping", resourceCulture);
             }
         }
         
@@ -627,11 +627,11 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Milestone Mapping.
+        ///   Looks up a localized string similar to VMS Mapping.
         /// </summary>
         internal static string PropertyDetailsUserControlMilestoneMapping {
             get {
-                return ResourceManager.GetString("PropertyDetailsUserControlMilestoneMapping", resourceCulture);
+                return ResourceManager.GetString("PropertyDetailsUserControlHostMapping", resourceCulture);
             }
         }
         
