@@ -19,7 +19,7 @@ namespace BACnetPlugin.Tests
 	public class LicenceTests
 	{
 		static readonly Guid PluginId = new Guid("CA07D745-15CA-4A83-BC2D-266746511CEA");
-		const string LicenceType = "XProtectBACnetIntegration";
+		static readonly string LicenceType = (string)typeof(BACnetDefinition).GetField("BACnetLicenseId", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
 
 		readonly Host host;
 
