@@ -18,9 +18,6 @@ namespace BACnetPlugin.Tests
 	[Collection("Host")]
 	public class AdminTests
 	{
-		static readonly Guid PluginId = new Guid("CA07D745-15CA-4A83-BC2D-266746511CEA");
-		static readonly Guid ObjectKind = new Guid("7987C70A-7982-4FEE-A8FB-147A2DEA159E");
-		static readonly Guid PropertyKind = new Guid("E1DD2FCB-85A0-48F2-932C-B73829BE413D");
 
 		readonly Host host;
 
@@ -32,7 +29,7 @@ namespace BACnetPlugin.Tests
 		/// <summary>An object item as the scan page saves it, with a property list of three properties.</summary>
 		static Item ObjectItem(string name)
 		{
-			Item item = new Item(new FQID(Guid.Empty, Guid.NewGuid(), ObjectKind), name);
+			Item item = new Item(new FQID(Guid.Empty, Guid.NewGuid(), Host.ObjectKind), name);
 			item.Properties["DeviceId"] = "77";
 			item.Properties["ObjectType"] = "AnalogValue";
 			item.Properties["ObjectId"] = "3";
@@ -47,7 +44,7 @@ namespace BACnetPlugin.Tests
 
 		static Item PropertyItem(Item parent, string propertyName, string type)
 		{
-			Item item = new Item(new FQID(parent.FQID.ObjectId, Guid.NewGuid(), PropertyKind), parent.Name + "." + propertyName);
+			Item item = new Item(new FQID(parent.FQID.ObjectId, Guid.NewGuid(), Host.PropertyKind), parent.Name + "." + propertyName);
 			item.Properties["PropertyName"] = propertyName;
 			item.Properties["PropertyType"] = type;
 			return item;
@@ -57,24 +54,24 @@ namespace BACnetPlugin.Tests
 		public void DefinitionOffersItsPartsAndHelpPage()
 		{
 			BACnetDefinition definition = host.Definition;
-			Assert.Equal(PluginId, definition.Id);
+			Assert.Equal(Host.PluginId, definition.Id);
 			Assert.Equal("BACnet", definition.Name);
 			Assert.NotNull(definition.Icon);
 			Assert.IsType<HelpPage>(definition.GenerateUserControl());
 			Assert.Equal(new[] { "BACnetBackgroundPlugin", "BACnetDeviceBackgroundPlugin" }, definition.BackgroundPlugins.Select(p => p.GetType().Name));
 			Assert.IsType<BACnetToolsOptionsDialogPlugin>(definition.ToolsOptionsDialogPlugins.Single());
 			ItemNode node = definition.ItemNodes.Single();
-			Assert.Equal(new[] { ObjectKind, PropertyKind }, new[] { node.Kind, node.Children.Single().Kind });
+			Assert.Equal(new[] { Host.ObjectKind, Host.PropertyKind }, new[] { node.Kind, node.Children.Single().Kind });
 		}
 
 		[Fact]
 		public void ItemManagersListTheirItemsAndDeleteWithChildren()
 		{
-			ItemManager objects = host.Manager(ObjectKind), properties = host.Manager(PropertyKind);
+			ItemManager objects = host.Manager(Host.ObjectKind), properties = host.Manager(Host.PropertyKind);
 			Item obj = ObjectItem("AHU.Room");
 			Item prop = PropertyItem(obj, "present-value", "numeric");
-			Configuration.Instance.SaveItemConfiguration(PluginId, obj);
-			Configuration.Instance.SaveItemConfiguration(PluginId, prop);
+			Configuration.Instance.SaveItemConfiguration(Host.PluginId, obj);
+			Configuration.Instance.SaveItemConfiguration(Host.PluginId, prop);
 
 			Assert.Contains(objects.GetItems(), i => i.FQID.ObjectId == obj.FQID.ObjectId);
 			Assert.Equal(prop.FQID.ObjectId, properties.GetItems(obj).Single().FQID.ObjectId);
@@ -88,11 +85,11 @@ namespace BACnetPlugin.Tests
 		[Fact]
 		public void PropertyAddPageOffersOnlyPropertiesNotYetWatched()
 		{
-			ItemManager properties = host.Manager(PropertyKind);
+			ItemManager properties = host.Manager(Host.PropertyKind);
 			Item obj = ObjectItem("AHU.Room");
-			Configuration.Instance.SaveItemConfiguration(PluginId, obj);
-			Configuration.Instance.SaveItemConfiguration(PluginId, PropertyItem(obj, "object-name", "string"));
-			FQID fqid = new FQID(obj.FQID.ObjectId, Guid.NewGuid(), PropertyKind);
+			Configuration.Instance.SaveItemConfiguration(Host.PluginId, obj);
+			Configuration.Instance.SaveItemConfiguration(Host.PluginId, PropertyItem(obj, "object-name", "string"));
+			FQID fqid = new FQID(obj.FQID.ObjectId, Guid.NewGuid(), Host.PropertyKind);
 
 			BACnetAddPropertyUserControl page = (BACnetAddPropertyUserControl)properties.GenerateAddUserControl(obj, fqid);
 			using (Host.Show(page))
@@ -110,17 +107,17 @@ namespace BACnetPlugin.Tests
 			Assert.Equal("AHU.Room.present-value", stored.Name);
 			Assert.Equal("numeric", stored.Properties["PropertyType"]);
 			Assert.Equal(2, obj.GetChildren().Count);
-			host.Manager(ObjectKind).DeleteItem(obj);
+			host.Manager(Host.ObjectKind).DeleteItem(obj);
 		}
 
 		[Fact]
 		public void DetailPagesSaveTheirSettings()
 		{
-			ItemManager objects = host.Manager(ObjectKind), properties = host.Manager(PropertyKind);
+			ItemManager objects = host.Manager(Host.ObjectKind), properties = host.Manager(Host.PropertyKind);
 			Item obj = ObjectItem("AHU.Room");
 			Item prop = PropertyItem(obj, "present-value", "numeric");
-			Configuration.Instance.SaveItemConfiguration(PluginId, obj);
-			Configuration.Instance.SaveItemConfiguration(PluginId, prop);
+			Configuration.Instance.SaveItemConfiguration(Host.PluginId, obj);
+			Configuration.Instance.SaveItemConfiguration(Host.PluginId, prop);
 			int changes = 0;
 			EventHandler changed = (s, e) => changes++;
 			objects.UserChanged += changed;
@@ -171,7 +168,7 @@ namespace BACnetPlugin.Tests
 			obj.Properties["UseCOV"] = cov;
 			obj.Properties["UseConfNotifications"] = confirmed;
 			obj.Properties["UseObjectPolling"] = polling;
-			Dictionary<string, string> report = host.Manager(ObjectKind).GetConfigurationReportProperties(obj);
+			Dictionary<string, string> report = host.Manager(Host.ObjectKind).GetConfigurationReportProperties(obj);
 			Assert.Equal("AHU (77)", report["BACnet Device"]);
 			Assert.Equal("Room (3|AnalogValue)", report["BACnet Object"]);
 			Assert.Equal(method, report["Method"]);
@@ -189,7 +186,7 @@ namespace BACnetPlugin.Tests
 			prop.Properties["ValueMatchAChecked"] = "True";
 			prop.Properties["ValueMatchASelectedValue"] = compare;
 			prop.Properties["ValueMatchATextField"] = text;
-			Dictionary<string, string> report = host.Manager(PropertyKind).GetConfigurationReportProperties(prop);
+			Dictionary<string, string> report = host.Manager(Host.PropertyKind).GetConfigurationReportProperties(prop);
 			Assert.Equal("present-value", report["BACnet Property"]);
 			Assert.Equal("Disabled", report["Value Changed"]);
 			Assert.Equal(match, report["Value Match A"]);
@@ -210,13 +207,13 @@ namespace BACnetPlugin.Tests
 		[Fact]
 		public void OnlyPropertiesOfferTheBACnetEvents()
 		{
-			Assert.Empty(host.Manager(ObjectKind).GetKnownEventGroups(CultureInfo.InvariantCulture));
-			Assert.Empty(host.Manager(ObjectKind).GetKnownEventTypes(CultureInfo.InvariantCulture));
-			var group = host.Manager(PropertyKind).GetKnownEventGroups(CultureInfo.InvariantCulture).Single();
-			var types = host.Manager(PropertyKind).GetKnownEventTypes(CultureInfo.InvariantCulture);
+			Assert.Empty(host.Manager(Host.ObjectKind).GetKnownEventGroups(CultureInfo.InvariantCulture));
+			Assert.Empty(host.Manager(Host.ObjectKind).GetKnownEventTypes(CultureInfo.InvariantCulture));
+			var group = host.Manager(Host.PropertyKind).GetKnownEventGroups(CultureInfo.InvariantCulture).Single();
+			var types = host.Manager(Host.PropertyKind).GetKnownEventTypes(CultureInfo.InvariantCulture);
 			Assert.Equal("BACnet Events", group.Name);
 			Assert.Equal(new[] { "Value Changed", "Value Match A", "Value Match B", "Value Match C" }, types.Select(t => t.Message));
-			Assert.All(types, t => Assert.Equal(new[] { group.ID, PropertyKind }, new[] { t.GroupID, t.DefaultSourceKind }));
+			Assert.All(types, t => Assert.Equal(new[] { group.ID, Host.PropertyKind }, new[] { t.GroupID, t.DefaultSourceKind }));
 		}
 
 		[Theory]

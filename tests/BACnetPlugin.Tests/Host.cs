@@ -31,6 +31,9 @@ namespace BACnetPlugin.Tests
 	public sealed class Host : IDisposable
 	{
 		public const string NewEventIndication = "Server.NewEventIndication";
+		public static readonly Guid PluginId = new Guid("CA07D745-15CA-4A83-BC2D-266746511CEA");
+		public static readonly Guid ObjectKind = new Guid("7987C70A-7982-4FEE-A8FB-147A2DEA159E");
+		public static readonly Guid PropertyKind = new Guid("E1DD2FCB-85A0-48F2-932C-B73829BE413D");
 		public const int DeviceInstance = 1234;
 		public static readonly ObjectId CameraObject = new ObjectId((ObjectType)785, 1);
 

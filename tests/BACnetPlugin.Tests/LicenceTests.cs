@@ -18,7 +18,6 @@ namespace BACnetPlugin.Tests
 	[Collection("Host")]
 	public class LicenceTests
 	{
-		static readonly Guid PluginId = new Guid("CA07D745-15CA-4A83-BC2D-266746511CEA");
 		static readonly string LicenceType = (string)typeof(BACnetDefinition).GetField("BACnetLicenseId", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
 
 		readonly Host host;
@@ -50,7 +49,7 @@ namespace BACnetPlugin.Tests
 			{
 				EnvironmentManager.Instance.LicenseManager.ReservedLicenseManager.SaveLicenseInformation(new LicenseInformation
 				{
-					PluginId = PluginId, LicenseType = LicenceType, Counter = 1, Expire = expire, TrialMode = true
+					PluginId = Host.PluginId, LicenseType = LicenceType, Counter = 1, Expire = expire, TrialMode = true
 				});
 			}
 

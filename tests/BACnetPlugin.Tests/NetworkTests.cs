@@ -21,9 +21,6 @@ namespace BACnetPlugin.Tests
 	[Collection("Host")]
 	public class NetworkTests
 	{
-		static readonly Guid PluginId = new Guid("CA07D745-15CA-4A83-BC2D-266746511CEA");
-		static readonly Guid ObjectKind = new Guid("7987C70A-7982-4FEE-A8FB-147A2DEA159E");
-		static readonly Guid PropertyKind = new Guid("E1DD2FCB-85A0-48F2-932C-B73829BE413D");
 
 		readonly Host host;
 
@@ -81,8 +78,8 @@ namespace BACnetPlugin.Tests
 		[Fact]
 		public void ScanFindsTheDeviceServerAndAddsTheCameraObject()
 		{
-			ItemManager objects = host.Manager(ObjectKind);
-			FQID fqid = new FQID(Guid.Empty, Guid.NewGuid(), ObjectKind);
+			ItemManager objects = host.Manager(Host.ObjectKind);
+			FQID fqid = new FQID(Guid.Empty, Guid.NewGuid(), Host.ObjectKind);
 			DeviceScanUserControl page = (DeviceScanUserControl)objects.GenerateAddUserControl(null, fqid);
 			using (Form form = Host.Show(page))
 			{
@@ -113,20 +110,20 @@ namespace BACnetPlugin.Tests
 		[Fact]
 		public void ClientTurnsAWatchedPropertyChangeIntoAHostEvent()
 		{
-			Item obj = new Item(new FQID(Guid.Empty, Guid.NewGuid(), ObjectKind), "BACnetDevice 1234.Camera 1");
+			Item obj = new Item(new FQID(Guid.Empty, Guid.NewGuid(), Host.ObjectKind), "BACnetDevice 1234.Camera 1");
 			obj.Properties["DeviceId"] = "1234";
 			obj.Properties["ObjectType"] = "785";
 			obj.Properties["ObjectId"] = "1";
 			obj.Properties["UseCOV"] = "True";
 			obj.Properties["UseConfNotifications"] = "False";
-			Item prop = new Item(new FQID(obj.FQID.ObjectId, Guid.NewGuid(), PropertyKind), obj.Name + ".present-value");
+			Item prop = new Item(new FQID(obj.FQID.ObjectId, Guid.NewGuid(), Host.PropertyKind), obj.Name + ".present-value");
 			prop.Properties["PropertyName"] = "present-value";
 			prop.Properties["PropertyType"] = "numeric";
 			prop.Properties["ValueChangedEvent"] = "True";
 			AnalyticsEvent stale;
 			while (host.Events.TryTake(out stale)) { }
-			Configuration.Instance.SaveItemConfiguration(PluginId, obj);
-			Configuration.Instance.SaveItemConfiguration(PluginId, prop);
+			Configuration.Instance.SaveItemConfiguration(Host.PluginId, obj);
+			Configuration.Instance.SaveItemConfiguration(Host.PluginId, prop);
 			try
 			{
 				AnalyticsEvent raised = null;
@@ -144,7 +141,7 @@ namespace BACnetPlugin.Tests
 			}
 			finally
 			{
-				host.Manager(ObjectKind).DeleteItem(obj);
+				host.Manager(Host.ObjectKind).DeleteItem(obj);
 			}
 		}
 	}
