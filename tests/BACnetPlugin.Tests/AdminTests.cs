@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using TeldeTor.Types;
 using VideoOS.CustomDevelopment.BACnetPlugin;
@@ -152,6 +153,30 @@ namespace BACnetPlugin.Tests
 				objects.UserChanged -= changed;
 				properties.UserChanged -= changed;
 				objects.DeleteItem(obj);
+			}
+		}
+
+		[Theory]
+		[InlineData("numeric", true)]
+		[InlineData("string", false)]
+		public void ValueMatchTextRefusesLettersOnlyForNumbers(string type, bool refused)
+		{
+			ItemManager properties = host.Manager(Host.PropertyKind);
+			Item obj = ObjectItem("AHU.Keys");
+			Item prop = PropertyItem(obj, "present-value", type);
+			Configuration.Instance.SaveItemConfiguration(Host.PluginId, obj);
+			Configuration.Instance.SaveItemConfiguration(Host.PluginId, prop);
+			try
+			{
+				UserControl page = properties.GenerateDetailUserControl();
+				properties.FillUserControl(properties.GetItem(prop.FQID));
+				KeyPressEventArgs press = new KeyPressEventArgs('x');
+				typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Host.Find(page, "textBoxValueMatchB"), new object[] { press });
+				Assert.Equal(refused, press.Handled);
+			}
+			finally
+			{
+				host.Manager(Host.ObjectKind).DeleteItem(obj);
 			}
 		}
 

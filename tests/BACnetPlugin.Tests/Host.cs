@@ -24,7 +24,8 @@ namespace BACnetPlugin.Tests
 	/// <summary>
 	/// Plays the host for the plug-in, once for all tests: the stand-in's configuration folder with one camera and
 	/// one trigger event, the BACnet holder on a free loopback port, the options saved through the plug-in's own
-	/// options page (Who-Is every second, so the client's loop ends soon after Close), then as the host starts a
+	/// options page (Who-Is every second, so the client's loop ends soon after Close), a watched camera object
+	/// (until the client has posted its first event), then as the host starts a
 	/// plug-in: the definition's Init, its licence request, the item managers' Init, the background plug-ins' Init
 	/// and the system configuration message that starts the device server (up about 10 s later).
 	/// </summary>
@@ -41,6 +42,8 @@ namespace BACnetPlugin.Tests
 		public readonly Holder Holder;
 		public readonly Uri HolderUri;
 		public readonly Item Camera;
+		/// <summary>What the client posted for a watched camera object saved before the background plug-ins started.</summary>
+		public readonly AnalyticsEvent StartupEvent;
 		public readonly BACnetDefinition Definition = new BACnetDefinition();
 		public readonly BlockingCollection<AnalyticsEvent> Events = new BlockingCollection<AnalyticsEvent>();
 
@@ -62,12 +65,15 @@ namespace BACnetPlugin.Tests
 			ItemNode node = Definition.ItemNodes.Single();
 			node.ItemManager.Init();
 			node.Children.Single().ItemManager.Init();
+			Item watched = SaveWatchedCamera();
 			SaveOptions(Definition, DialogResult.OK, "numericUpDownWhoIsInterval", 1);
 			foreach (BackgroundPlugin plugin in Definition.BackgroundPlugins)
 				plugin.Init();
 			EnvironmentManager.Instance.PostMessage(new Message(MessageId.System.SystemConfigurationChangedIndication));
 			using (TestClient client = new TestClient(HolderUri))
 				DeviceServer(client);
+			StartupEvent = RaisedEvent(watched);
+			Manager(ObjectKind).DeleteItem(watched);
 		}
 
 		public void Dispose()
@@ -103,6 +109,51 @@ namespace BACnetPlugin.Tests
 			Item item = new Item(new FQID(Guid.Empty, Guid.NewGuid(), kind), name);
 			Configuration.Instance.SaveItemConfiguration(Guid.Empty, item);
 			return item;
+		}
+
+		/// <summary>Saves the object item of the camera (785:1 of device 1234, with COV) whose present-value raises Value Changed.</summary>
+		public static Item SaveWatchedCamera()
+		{
+			Item obj = new Item(new FQID(Guid.Empty, Guid.NewGuid(), ObjectKind), "BACnetDevice 1234.Camera 1");
+			obj.Properties["DeviceId"] = "1234";
+			obj.Properties["ObjectType"] = "785";
+			obj.Properties["ObjectId"] = "1";
+			obj.Properties["UseCOV"] = "True";
+			obj.Properties["UseConfNotifications"] = "False";
+			Item prop = new Item(new FQID(obj.FQID.ObjectId, Guid.NewGuid(), PropertyKind), obj.Name + ".present-value");
+			prop.Properties["PropertyName"] = "present-value";
+			prop.Properties["PropertyType"] = "numeric";
+			prop.Properties["ValueChangedEvent"] = "True";
+			Configuration.Instance.SaveItemConfiguration(PluginId, obj);
+			Configuration.Instance.SaveItemConfiguration(PluginId, prop);
+			return obj;
+		}
+
+		public void CameraEvent(string message)
+		{
+			EnvironmentManager.Instance.PostMessage(new Message(NewEventIndication)
+			{
+				Data = new BaseEvent { EventHeader = new EventHeader { Type = "Event", Message = message, Timestamp = DateTime.UtcNow, Source = new EventSource { FQID = Camera.FQID, Name = Camera.Name } } }
+			});
+		}
+
+		/// <summary>
+		/// Posts camera motion, after a motion stop so that the camera object's present-value changes to 1 each time, until
+		/// the plug-in posts an event with Value: 1 for the object's property (null after 30 s).
+		/// </summary>
+		public AnalyticsEvent RaisedEvent(Item obj)
+		{
+			Guid prop = obj.GetChildren().Single().FQID.ObjectId;
+			DateTime end = DateTime.Now.AddSeconds(30);
+			while (DateTime.Now < end)
+			{
+				CameraEvent("Motion Stopped");
+				CameraEvent("Motion Detected");
+				AnalyticsEvent e;
+				if (Events.TryTake(out e, 1000) && e.EventHeader.CustomTag == "Value: 1" && e.EventHeader.Source.FQID.ObjectId == prop)
+					return e;
+			}
+			return null;
 		}
 
 		public ItemManager Manager(Guid kind)

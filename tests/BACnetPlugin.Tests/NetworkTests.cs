@@ -29,14 +29,6 @@ namespace BACnetPlugin.Tests
 			this.host = host;
 		}
 
-		void CameraEvent(string message)
-		{
-			EnvironmentManager.Instance.PostMessage(new Message(Host.NewEventIndication)
-			{
-				Data = new BaseEvent { EventHeader = new EventHeader { Type = "Event", Message = message, Timestamp = DateTime.UtcNow, Source = new EventSource { FQID = host.Camera.FQID, Name = host.Camera.Name } } }
-			});
-		}
-
 		static Dictionary<PropertyId, AnyValue> Values(UnconfCovNotification.Request notification)
 		{
 			return notification.Values.ToDictionary(v => v.PropertyId, v => v.Value);
@@ -64,7 +56,7 @@ namespace BACnetPlugin.Tests
 				Assert.True(client.Notifications.TryTake(out first, 5000), "no first notification");
 				Assert.Equal(new object[] { client.ServicePoint.ProcessId, Host.CameraObject }, new object[] { first.SubscriberProcessId, first.MonitoredObjectId });
 
-				CameraEvent("Motion Detected");
+				host.CameraEvent("Motion Detected");
 				UnconfCovNotification.Request motion;
 				Assert.True(client.Notifications.TryTake(out motion, 5000));
 				Assert.Equal(1u, Values(motion)[PropertyId.PresentValue].Get<uint>());
@@ -108,36 +100,20 @@ namespace BACnetPlugin.Tests
 		}
 
 		[Fact]
+		public void ClientWatchesTheItemsSavedBeforeItStarted()
+		{
+			Assert.NotNull(host.StartupEvent);
+		}
+
+		[Fact]
 		public void ClientTurnsAWatchedPropertyChangeIntoAHostEvent()
 		{
-			Item obj = new Item(new FQID(Guid.Empty, Guid.NewGuid(), Host.ObjectKind), "BACnetDevice 1234.Camera 1");
-			obj.Properties["DeviceId"] = "1234";
-			obj.Properties["ObjectType"] = "785";
-			obj.Properties["ObjectId"] = "1";
-			obj.Properties["UseCOV"] = "True";
-			obj.Properties["UseConfNotifications"] = "False";
-			Item prop = new Item(new FQID(obj.FQID.ObjectId, Guid.NewGuid(), Host.PropertyKind), obj.Name + ".present-value");
-			prop.Properties["PropertyName"] = "present-value";
-			prop.Properties["PropertyType"] = "numeric";
-			prop.Properties["ValueChangedEvent"] = "True";
-			AnalyticsEvent stale;
-			while (host.Events.TryTake(out stale)) { }
-			Configuration.Instance.SaveItemConfiguration(Host.PluginId, obj);
-			Configuration.Instance.SaveItemConfiguration(Host.PluginId, prop);
+			Item obj = Host.SaveWatchedCamera();
 			try
 			{
-				AnalyticsEvent raised = null;
-				DateTime end = DateTime.Now.AddSeconds(30);
-				while (raised == null && DateTime.Now < end)
-				{
-					CameraEvent("Motion Detected");
-					AnalyticsEvent e;
-					if (host.Events.TryTake(out e, 1000) && e.EventHeader.CustomTag == "Value: 1")
-						raised = e;
-				}
+				AnalyticsEvent raised = host.RaisedEvent(obj);
 				Assert.NotNull(raised);
 				Assert.Equal("Value Changed", raised.EventHeader.Message);
-				Assert.Equal(prop.FQID.ObjectId, raised.EventHeader.Source.FQID.ObjectId);
 			}
 			finally
 			{

@@ -141,6 +141,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
             this.textBoxValueMatchC.Size = new System.Drawing.Size(396, 20);
             this.textBoxValueMatchC.TabIndex = 9;
             this.textBoxValueMatchC.TextChanged += new System.EventHandler(this.OnUserChange);
+            this.textBoxValueMatchC.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textBoxValueMatch_KeyPress);
             // 
             // textBoxValueMatchB
             // 
@@ -151,6 +152,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
             this.textBoxValueMatchB.Size = new System.Drawing.Size(396, 20);
             this.textBoxValueMatchB.TabIndex = 8;
             this.textBoxValueMatchB.TextChanged += new System.EventHandler(this.OnUserChange);
+            this.textBoxValueMatchB.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textBoxValueMatch_KeyPress);
             // 
             // textBoxValueMatchA
             // 
@@ -161,6 +163,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
             this.textBoxValueMatchA.Size = new System.Drawing.Size(396, 20);
             this.textBoxValueMatchA.TabIndex = 7;
             this.textBoxValueMatchA.TextChanged += new System.EventHandler(this.OnUserChange);
+            this.textBoxValueMatchA.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textBoxValueMatch_KeyPress);
             // 
             // comboBoxValueMatchC
             // 

@@ -198,6 +198,12 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Background
                 Logger.LogDebug(Constants.LOGLEVEL_INFO, _className, "Run", "Starting BACnet wrapper. ApduTimeout:" + clientSetttingApduTimeout + ", MaxRetries:" + clientSetttingMaxRetries + ", ClientTsmPoolSize:" + clientSetttingClientTsmPoolSize + ", PollTimerInterval:" + clientSettingPollTimerInterval +", MaxApduLength:" + clientSetttingMaxApduLength + ", Segmentation:" + clientSetttingSegmentation.ToString() + ", MaxSegmentAccepted:" + clientSetttingMaxSegmentsAccepted + ", WindowSize:" + clientSetttingWindowSize+ ", SegmentTimeout:" + clientSettingSegmentTimeout + ", CovLifetime:" + clientSettingCOVLifetime + ", WhoIsInterval:" + clientSettingWhoIsInterval);
                 _bacnetWrapper.Start();
 
+                // The filters for the configuration as it stands are built through the same path
+                // as a change. The mapping is emptied first, so filters an earlier indication added
+                // before the wrapper existed are pushed to it too.
+                lock (_configurationChangedLock) _itemFilterMapping.Clear();
+                ConfigurationChanged(new Message(MessageId.Server.ConfigurationChangedIndication) { RelatedFQID = new FQID(Guid.Empty, Guid.Empty, BACnetDefinition.BACnetObjectKind) }, null, null);
+
                 // The _stop flag is checked only after each sleep, so after Close the loop ends up
                 // to one WhoIs interval later. The interval is in seconds; for example, 30 gives a
                 // 30000 ms sleep between WhoIs broadcasts.

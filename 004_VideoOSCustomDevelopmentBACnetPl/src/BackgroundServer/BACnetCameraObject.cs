@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using VideoOS.Platform;
 using TeldeTor;
+using TeldeTor.Serialize;
 using VideoOS.CustomDevelopment.BACnetPlugin.Common;
 
 namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using VideoOS.CustomDevelopment.BACnetPlugin.Common;
 using TeldeTor;
+using TeldeTor.Serialize;
 
 namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
 {

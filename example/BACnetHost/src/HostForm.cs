@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Drawing;
+using System.Globalization;
 using System.Text;
 using System.Windows.Forms;
 using VideoOS.CustomDevelopment.BACnetPlugin;
@@ -241,6 +243,29 @@ namespace BACnetHost
         private void OnReport(object sender, EventArgs e)
         {
             StringBuilder report = new StringBuilder();
+            // The event groups and types that each item node offers for alarm definitions.
+            List<ItemNode> itemNodes = new List<ItemNode>();
+            foreach (ItemNode node in _definition.ItemNodes)
+            {
+                itemNodes.Add(node);
+                itemNodes.AddRange(node.Children);
+            }
+            foreach (ItemNode node in itemNodes)
+            {
+                Collection<EventGroup> groups = node.ItemManager.GetKnownEventGroups(CultureInfo.CurrentCulture);
+                report.AppendLine(node.NamePlural + " - events for alarms" + (groups.Count == 0 ? ": none" : ""));
+                foreach (EventGroup group in groups)
+                {
+                    report.AppendLine("    " + group.Name);
+                    foreach (EventType type in node.ItemManager.GetKnownEventTypes(CultureInfo.CurrentCulture))
+                    {
+                        if (type.GroupID == group.ID)
+                        {
+                            report.AppendLine("        " + type.Message);
+                        }
+                    }
+                }
+            }
             foreach (ToolsOptionsDialogPlugin options in _definition.ToolsOptionsDialogPlugins)
             {
                 foreach (KeyValuePair<Guid, string> section in options.GetConfigurationReportSections())
