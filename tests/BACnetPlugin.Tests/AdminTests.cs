@@ -43,14 +43,6 @@ namespace BACnetPlugin.Tests
 			return item;
 		}
 
-		static Item PropertyItem(Item parent, string propertyName, string type)
-		{
-			Item item = new Item(new FQID(parent.FQID.ObjectId, Guid.NewGuid(), Host.PropertyKind), parent.Name + "." + propertyName);
-			item.Properties["PropertyName"] = propertyName;
-			item.Properties["PropertyType"] = type;
-			return item;
-		}
-
 		[Fact]
 		public void DefinitionOffersItsPartsAndHelpPage()
 		{
@@ -70,7 +62,7 @@ namespace BACnetPlugin.Tests
 		{
 			ItemManager objects = host.Manager(Host.ObjectKind), properties = host.Manager(Host.PropertyKind);
 			Item obj = ObjectItem("AHU.Room");
-			Item prop = PropertyItem(obj, "present-value", "numeric");
+			Item prop = Host.PropertyItem(obj, "present-value", "numeric");
 			Configuration.Instance.SaveItemConfiguration(Host.PluginId, obj);
 			Configuration.Instance.SaveItemConfiguration(Host.PluginId, prop);
 
@@ -89,7 +81,7 @@ namespace BACnetPlugin.Tests
 			ItemManager properties = host.Manager(Host.PropertyKind);
 			Item obj = ObjectItem("AHU.Room");
 			Configuration.Instance.SaveItemConfiguration(Host.PluginId, obj);
-			Configuration.Instance.SaveItemConfiguration(Host.PluginId, PropertyItem(obj, "object-name", "string"));
+			Configuration.Instance.SaveItemConfiguration(Host.PluginId, Host.PropertyItem(obj, "object-name", "string"));
 			FQID fqid = new FQID(obj.FQID.ObjectId, Guid.NewGuid(), Host.PropertyKind);
 
 			BACnetAddPropertyUserControl page = (BACnetAddPropertyUserControl)properties.GenerateAddUserControl(obj, fqid);
@@ -116,7 +108,7 @@ namespace BACnetPlugin.Tests
 		{
 			ItemManager objects = host.Manager(Host.ObjectKind), properties = host.Manager(Host.PropertyKind);
 			Item obj = ObjectItem("AHU.Room");
-			Item prop = PropertyItem(obj, "present-value", "numeric");
+			Item prop = Host.PropertyItem(obj, "present-value", "numeric");
 			Configuration.Instance.SaveItemConfiguration(Host.PluginId, obj);
 			Configuration.Instance.SaveItemConfiguration(Host.PluginId, prop);
 			int changes = 0;
@@ -163,7 +155,7 @@ namespace BACnetPlugin.Tests
 		{
 			ItemManager properties = host.Manager(Host.PropertyKind);
 			Item obj = ObjectItem("AHU.Keys");
-			Item prop = PropertyItem(obj, "present-value", type);
+			Item prop = Host.PropertyItem(obj, "present-value", type);
 			Configuration.Instance.SaveItemConfiguration(Host.PluginId, obj);
 			Configuration.Instance.SaveItemConfiguration(Host.PluginId, prop);
 			try
@@ -207,7 +199,7 @@ namespace BACnetPlugin.Tests
 		[InlineData("null", "=", "1", "Disabled")]
 		public void ConfigurationReportTellsTheMatchOfAProperty(string type, string compare, string text, string match)
 		{
-			Item prop = PropertyItem(ObjectItem("AHU.Room"), "present-value", type);
+			Item prop = Host.PropertyItem(ObjectItem("AHU.Room"), "present-value", type);
 			prop.Properties["ValueMatchAChecked"] = "True";
 			prop.Properties["ValueMatchASelectedValue"] = compare;
 			prop.Properties["ValueMatchATextField"] = text;

@@ -120,13 +120,19 @@ namespace BACnetPlugin.Tests
 			obj.Properties["ObjectId"] = "1";
 			obj.Properties["UseCOV"] = "True";
 			obj.Properties["UseConfNotifications"] = "False";
-			Item prop = new Item(new FQID(obj.FQID.ObjectId, Guid.NewGuid(), PropertyKind), obj.Name + ".present-value");
-			prop.Properties["PropertyName"] = "present-value";
-			prop.Properties["PropertyType"] = "numeric";
+			Item prop = PropertyItem(obj, "present-value", "numeric");
 			prop.Properties["ValueChangedEvent"] = "True";
 			Configuration.Instance.SaveItemConfiguration(PluginId, obj);
 			Configuration.Instance.SaveItemConfiguration(PluginId, prop);
 			return obj;
+		}
+
+		public static Item PropertyItem(Item parent, string propertyName, string type)
+		{
+			Item item = new Item(new FQID(parent.FQID.ObjectId, Guid.NewGuid(), PropertyKind), parent.Name + "." + propertyName);
+			item.Properties["PropertyName"] = propertyName;
+			item.Properties["PropertyType"] = type;
+			return item;
 		}
 
 		public void CameraEvent(string message)

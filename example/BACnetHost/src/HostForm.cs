@@ -77,13 +77,9 @@ namespace BACnetHost
             Controls.Add(main);
             Controls.Add(buttons);
 
-            foreach (ItemNode node in definition.ItemNodes)
+            foreach (ItemNode node in Program.ItemNodes(definition))
             {
                 node.ItemManager.UserChanged += (s, e) => _save.Enabled = true;
-                foreach (ItemNode child in node.Children)
-                {
-                    child.ItemManager.UserChanged += (s, e) => _save.Enabled = true;
-                }
             }
             Load += (s, e) =>
             {
@@ -244,20 +240,15 @@ namespace BACnetHost
         {
             StringBuilder report = new StringBuilder();
             // The event groups and types that each item node offers for alarm definitions.
-            List<ItemNode> itemNodes = new List<ItemNode>();
-            foreach (ItemNode node in _definition.ItemNodes)
-            {
-                itemNodes.Add(node);
-                itemNodes.AddRange(node.Children);
-            }
-            foreach (ItemNode node in itemNodes)
+            foreach (ItemNode node in Program.ItemNodes(_definition))
             {
                 Collection<EventGroup> groups = node.ItemManager.GetKnownEventGroups(CultureInfo.CurrentCulture);
+                Collection<EventType> types = node.ItemManager.GetKnownEventTypes(CultureInfo.CurrentCulture);
                 report.AppendLine(node.NamePlural + " - events for alarms" + (groups.Count == 0 ? ": none" : ""));
                 foreach (EventGroup group in groups)
                 {
                     report.AppendLine("    " + group.Name);
-                    foreach (EventType type in node.ItemManager.GetKnownEventTypes(CultureInfo.CurrentCulture))
+                    foreach (EventType type in types)
                     {
                         if (type.GroupID == group.ID)
                         {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using VideoOS.CustomDevelopment.BACnetPlugin;
@@ -35,13 +36,9 @@ namespace BACnetHost
             {
                 options.Init();
             }
-            foreach (ItemNode node in definition.ItemNodes)
+            foreach (ItemNode node in ItemNodes(definition))
             {
                 node.ItemManager.Init();
-                foreach (ItemNode child in node.Children)
-                {
-                    child.ItemManager.Init();
-                }
             }
             foreach (BackgroundPlugin plugin in definition.BackgroundPlugins)
             {
@@ -62,6 +59,21 @@ namespace BACnetHost
             definition.Close();
             // The client's thread sleeps a whole Who-Is interval before it sees Close: end the process.
             Environment.Exit(0);
+        }
+
+        /// <summary>
+        /// The definition's item nodes, each followed by its children.
+        /// </summary>
+        internal static IEnumerable<ItemNode> ItemNodes(BACnetDefinition definition)
+        {
+            foreach (ItemNode node in definition.ItemNodes)
+            {
+                yield return node;
+                foreach (ItemNode child in node.Children)
+                {
+                    yield return child;
+                }
+            }
         }
     }
 }
