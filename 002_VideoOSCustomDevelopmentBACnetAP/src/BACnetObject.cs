@@ -214,7 +214,9 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
                     }
 
                     //Subscribe or unsubscribe
-                    if (_isListningForCov)
+                    // A renewal timer left by a failed subscription counts too, so it stops when
+                    // no COV filter is left.
+                    if (_isListningForCov || _subscribeCOVTimer != null)
                     {
                         // A change in confirmed mode needs a fresh subscription, so the old one is
                         // cancelled here and the block below subscribes again.
@@ -223,15 +225,16 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
                             UnSubscribeCOV();
                         }
                     }
-                    // Also runs right after the unsubscribe above; UnSubscribeCOV nulls the timer,
-                    // so a new one is created here.
+                    // Also runs right after the unsubscribe above, or after a failed subscription;
+                    // UnSubscribeCOV stops and nulls the old timer, so a new one replaces it here.
                     if (_hasObjCOVFilters && !_isListningForCov)
                     {
+                        UnSubscribeCOV();
                         SubscribeCOV();
                         _subscribeCOVTimer = new System.Timers.Timer();
-                        // Renewal period equals the lifetime: 27000 s gives 27,000,000 ms, about
-                        // 7.5 hours.
-                        _subscribeCOVTimer.Interval = (_lifetimeCov)*1000;
+                        // Renewal comes at half the lifetime, before the subscription ends: 27000 s
+                        // gives 13,500,000 ms, about 3.75 hours.
+                        _subscribeCOVTimer.Interval = (_lifetimeCov)*500;
                         _subscribeCOVTimer.AutoReset = true;
                         _subscribeCOVTimer.Elapsed += OnSubscribeCOVTimerElapsed;
                         _subscribeCOVTimer.Start();

@@ -150,6 +150,8 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
 					}
 				}
 
+				_checkTimer.Stop();
+				_checkTimer.Elapsed -= checkTimer_Elapsed;
 
 				foreach (BACnetAPIWrapper.Device d in GetDevices())
 				{
@@ -289,7 +291,8 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
 				try
 				{
 					_filterLock.EnterReadLock();
-					return _filters;
+					// A copy, so a caller's changes cannot reach the list that the run thread reads.
+					return new List<ValueEventFilter>(_filters);
 				}
 				finally
 				{

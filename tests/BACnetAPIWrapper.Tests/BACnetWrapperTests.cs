@@ -50,9 +50,9 @@ namespace BACnetAPIWrapper.Tests
 			return wrapper.GetDevices()[0];
 		}
 
-		static ValueEventFilter presentValueOfAi1(bool cov)
+		static ValueEventFilter presentValueOfAi1(bool cov, int lifetime = 300)
 		{
-			return new ValueEventFilter(FakeDevice.Instance, 1, "AnalogInput", "present-value", cov, false, !cov, 300,
+			return new ValueEventFilter(FakeDevice.Instance, 1, "AnalogInput", "present-value", cov, false, !cov, lifetime,
 				ValueEventFilter.FilterTypeEnum.ValueChanged);
 		}
 
@@ -93,10 +93,35 @@ namespace BACnetAPIWrapper.Tests
 		}
 
 		[Fact]
+		public void CovSubscriptionIsRenewedBeforeItsLifetimeEnds()
+		{
+			found();
+			wrapper.ValueEventFilters = new List<ValueEventFilter> { presentValueOfAi1(true, 4) };
+			Thread.Sleep(3000);
+			Assert.Equal(2, dev.Subscriptions.Length);
+		}
+
+		[Fact]
+		public void RenewalsEndWithTheCovFiltersAfterFailedSubscriptions()
+		{
+			dev.RefuseCov = true;
+			found();
+			wrapper.ValueEventFilters = new List<ValueEventFilter> { presentValueOfAi1(true, 2) };
+			wrapper.ValueEventFilters = new List<ValueEventFilter> { presentValueOfAi1(true, 2) };
+			Assert.Equal(2, dev.Subscriptions.Length);
+
+			wrapper.ValueEventFilters = new List<ValueEventFilter>();
+			Thread.Sleep(2500);
+			Assert.Equal(2, dev.Subscriptions.Length);
+		}
+
+		[Fact]
 		public void PollingFilterGetsAnEventWhenThePolledValueChanges()
 		{
 			found();
 			wrapper.ValueEventFilters = new List<ValueEventFilter> { presentValueOfAi1(false) };
+			wrapper.ValueEventFilters.Clear();
+			Assert.Single(wrapper.ValueEventFilters);
 			Thread.Sleep(1500);
 			Assert.Empty(events);
 
@@ -133,6 +158,12 @@ namespace BACnetAPIWrapper.Tests
 			Assert.True(stop.Join(10000), "Stop hangs");
 
 			Assert.True(dev.Subscriptions.Last().IsCancellation);
+			int polls = 0;
+			EventHandler<LogMessageEventArgs> count = (s, e) => { if (e.Method == "checkTimer_Elapsed") Interlocked.Increment(ref polls); };
+			Logger.Instance.LogMessage += count;
+			Thread.Sleep(1500);
+			Logger.Instance.LogMessage -= count;
+			Assert.Equal(0, polls);
 		}
 	}
 }

@@ -31,6 +31,9 @@ namespace BACnetTests
 		/// <summary> The object list is given only element by element, as by a device that cannot segment it. </summary>
 		public bool ListByIndexOnly;
 
+		/// <summary> SubscribeCOV requests are still counted, but answered with an error. </summary>
+		public bool RefuseCov;
+
 		public FakeDevice()
 		{
 			Holder = new Holder(new Uri("tcp://127.0.0.1:0"));
@@ -73,7 +76,8 @@ namespace BACnetTests
 			});
 			Sp.ServiceHandlers.Set((SubscribeCov.Indication ind) => {
 				lock (subs) { subs.Add(ind.Request); subscribers.Add(ind.SourceAddress); }
-				ind.Response();
+				if (RefuseCov) ind.Error(Error.Services.CovSubscriptionFailed);
+				else ind.Response();
 			});
 			Sp.Bind();
 		}

@@ -162,9 +162,18 @@ namespace BACnetPlugin.Tests
 			{
 				UserControl page = properties.GenerateDetailUserControl();
 				properties.FillUserControl(properties.GetItem(prop.FQID));
-				KeyPressEventArgs press = new KeyPressEventArgs('x');
-				typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Host.Find(page, "textBoxValueMatchB"), new object[] { press });
-				Assert.Equal(refused, press.Handled);
+				TextBox box = (TextBox)Host.Find(page, "textBoxValueMatchB");
+				Func<char, bool> refuses = key =>
+				{
+					KeyPressEventArgs press = new KeyPressEventArgs(key);
+					typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { press });
+					return press.Handled;
+				};
+				Assert.Equal(refused, refuses('x'));
+				Assert.False(refuses('-'));
+				box.Text = "5";
+				box.SelectionStart = 0;
+				Assert.False(refuses('-'));
 			}
 			finally
 			{
@@ -231,6 +240,19 @@ namespace BACnetPlugin.Tests
 			Assert.Equal("BACnet Events", group.Name);
 			Assert.Equal(new[] { "Value Changed", "Value Match A", "Value Match B", "Value Match C" }, types.Select(t => t.Message));
 			Assert.All(types, t => Assert.Equal(new[] { group.ID, Host.PropertyKind }, new[] { t.GroupID, t.DefaultSourceKind }));
+		}
+
+		[Fact]
+		public void OptionsPageSeesAnEditOfAClientField()
+		{
+			ToolsOptionsDialogPlugin options = host.Definition.ToolsOptionsDialogPlugins.Single();
+			options.Init();
+			using (BACnetToolsOptionsDialogUserControl page = (BACnetToolsOptionsDialogUserControl)options.GenerateUserControl())
+			{
+				page.SettingsChanged = false;
+				((NumericUpDown)Host.Find(page, "numericUpDownPollTimerInterval")).Value = 9;
+				Assert.True(page.SettingsChanged);
+			}
 		}
 
 		[Theory]

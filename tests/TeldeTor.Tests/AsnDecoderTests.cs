@@ -151,6 +151,15 @@ namespace TeldeTor.Tests
 			Assert.Equal(42, iam.VendorId);
 		}
 
+		[Flags]
+		enum Wide : uint { Low = 1, Top = 0x80000000 }
+
+		[Fact]
+		public void BitString_OfA32BitEnumKeepsItsTopBit()
+		{
+			Assert.Equal(Wide.Low | Wide.Top, new BitString<Wide>(Wide.Low | Wide.Top).Value);
+		}
+
 		[Fact]
 		public void Error_RoundTrip()
 		{

@@ -173,6 +173,24 @@ namespace TeldeTor.Tests
 		}
 
 		[Fact]
+		public void AnAckLargerThanTheServersOwnApduIsAborted()
+		{
+			var server = new ServicePoint(fx.Uri);
+			points.Add(server);
+			server.ApduProperties = new ApduProperties(server.ApduProperties) { MaxApduLength = 480 };
+			server.ServiceHandlers.Set((ReadProperty.Indication ind) => ind.Response(
+				new ReadProperty.Ack(ind.Request.ObjectId, ind.Request.PropertyId, AnyValue.New(new CharString(new string('x', 600))))));
+			server.Bind();
+			var client = bound();
+			client.ApduProperties = new ApduProperties(client.ApduProperties) { Segmentation = Segmentation.None };
+
+			var rp = new ReadProperty.Request(Av1, PropertyId.Description).BeginInvoke(at(client, server));
+			var abort = done(rp, rp.EndInvoke);
+			Assert.Equal(RequestStatus.ServerAbort, abort.RequestStatus);
+			Assert.Equal(AbortReason.SegmentationNotSupported, abort.GetAbort());
+		}
+
+		[Fact]
 		public void WritePropertyAndWritePropertyMultipleReachTheServerWithTheValue()
 		{
 			var written = new List<string>();

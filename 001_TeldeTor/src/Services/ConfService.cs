@@ -57,6 +57,7 @@ namespace TeldeTor.Services {
 				Abort(IsSegmentedResponseAccepted
 						? AbortReason.BufferOverflow
 						: AbortReason.SegmentationNotSupported);
+				return;
 			}
 			servicePoint.Response(this, buffer);
 		}
@@ -101,7 +102,7 @@ namespace TeldeTor.Services {
 		}
 
 		public int MaxApduLength {
-			get { return request.Tsm.MaxApduLength; }
+			get { return maxApduLength; }
 		}
 		/// <summary>
 		/// Only the two listed segmentation codes count as accepting a segmented response; every
@@ -133,9 +134,9 @@ namespace TeldeTor.Services {
 			get {
 				int segments = MaxSegmentsAccepted;
 				if(segments > 1)
-					return (request.Tsm.MaxApduLength - 6) * segments;
+					return (MaxApduLength - 6) * segments;
 				else
-					return request.Tsm.MaxApduLength - 4;
+					return MaxApduLength - 4;
 			}
 		}
 	}
@@ -289,10 +290,15 @@ namespace TeldeTor.Services {
 			 * We don't care whether or not this has been called multiple
 			 * times and don't implement GC.SuppressFinalize() since that
 			 * would be more costly than calling
-			 * ServicePoint.Cancel(ConfHandler) again.
+			 * ServicePoint.Cancel(ConfHandler) again. A wait handle that was
+			 * handed out is closed here; a later AsyncWaitHandle makes a new one.
 			 */
-			public void Dispose()
-				{ remoteDevice.ServicePoint.Cancel(ConfHandler); }
+			public void Dispose() {
+				remoteDevice.ServicePoint.Cancel(ConfHandler);
+				lock(ConfHandler) {
+					if(handle != null) { handle.Close(); handle = null; }
+				}
+			}
 
 			/*
 			 * Implementation of IAsyncResult

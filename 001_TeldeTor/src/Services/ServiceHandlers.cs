@@ -96,18 +96,17 @@ namespace TeldeTor.Services
 			// The flag and the handler slot are updated together so that what is advertised
 			// matches what is dispatched.
 			this.setServicesSupported(svc.ToString(), action != null);
-			// A wrapper is stored even when the action is null; the bit above already marks the
-			// service as unsupported.
-			this.confHandlers[(byte)svc] =
-				new ServicePoint.ConfServiceHandler<T>(action);
+			// A null action leaves the slot empty, so dispatch rejects the service.
+			this.confHandlers[(byte)svc] = action == null ? null :
+				(ServicePoint.IConfServiceHandler)new ServicePoint.ConfServiceHandler<T>(action);
 		}
 
 		private void set<T>(UnconfServiceChoice svc, Action<T> action)
 			where T : UnconfServiceIndication
 		{
 			this.setServicesSupported(svc.ToString(), action != null);
-			this.uncHandlers[(byte)svc] =
-				new ServicePoint.UnconfServiceHandler<T>(action);
+			this.uncHandlers[(byte)svc] = action == null ? null :
+				(ServicePoint.IUnconfServiceHandler)new ServicePoint.UnconfServiceHandler<T>(action);
 		}
 
 		/// <summary>

@@ -237,9 +237,10 @@ namespace TeldeTor.Types
             while (count > 0)
             {
                 int bytes = Math.Min(count, bufferSize);
-                // The number of bytes Read returns is not checked; the full chunk is written
-                // whatever Read returns.
-                inStream.Read(buffer, 0, bytes);
+                // Only the bytes Read returns are written; a stream that ends early throws.
+                bytes = inStream.Read(buffer, 0, bytes);
+                if (bytes == 0)
+                    throw new EndOfStreamException();
                 outStream.Write(buffer, 0, bytes);
                 count -= bytes;
             }

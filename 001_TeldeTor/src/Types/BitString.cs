@@ -92,7 +92,7 @@ namespace TeldeTor.Types
 				case TypeCode.UInt16:
 				case TypeCode.UInt32:
 					check = v => {
-						if (((int)v.ToUInt32(null) & (~((1 << MaxLength) - 1))) != 0) {
+						if (((long)v.ToUInt32(null) & (~((1L << MaxLength) - 1))) != 0) {
 							throw outOfRange(v);
 						}
 					};

@@ -24,8 +24,9 @@ namespace TeldeTor.Types
             private ArrayIndex _arrayIndex;
 
             /// <summary>
-            /// The invoke id passed here is fixed, so every ReadProperty request built this way
-            /// carries the same value.
+            /// The value passed as invokeId is the largest encoded size of the request, the buffer's
+            /// initial size (see RemoteDevice.NewConfReq); each request gets its own transaction id
+            /// when it is sent.
             /// </summary>
             internal override OutBuffer GetAsn(RemoteDevice device)
             {

@@ -32,8 +32,8 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
         {
             get
             {
-                // Needs a selected node; reads the node's Name.
-                return tree.SelectedNode.Name;
+                // The selected node's Name, or null when no node is selected.
+                return tree.SelectedNode?.Name;
             }
             set
             {

@@ -188,7 +188,11 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
         private void textBoxValueMatch_KeyPress(object sender, KeyPressEventArgs e)
         {
             double tmp = 0;
-            e.Handled = _type == "numeric" && e.KeyChar != 8 && !double.TryParse(((TextBox) sender).Text + e.KeyChar, out tmp);
+            // The key is checked where it lands in the text; a lone minus sign may still begin a
+            // negative number.
+            TextBox textBox = (TextBox) sender;
+            string text = textBox.Text.Remove(textBox.SelectionStart, textBox.SelectionLength).Insert(textBox.SelectionStart, e.KeyChar.ToString());
+            e.Handled = _type == "numeric" && e.KeyChar != 8 && !double.TryParse(text, out tmp) && text != System.Globalization.NumberFormatInfo.CurrentInfo.NegativeSign;
         }
 
         private void SetEnabledState()

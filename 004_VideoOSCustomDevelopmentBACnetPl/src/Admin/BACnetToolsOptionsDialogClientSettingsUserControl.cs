@@ -308,6 +308,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
             0,
             0,
             0});
+            this.numericUpDownWhoIsInterval.ValueChanged += new EventHandler(OnValueChanged);
             // 
             // labelPollTimerInterval
             // 
@@ -336,6 +337,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
             0,
             0,
             0});
+            this.numericUpDownPollTimerInterval.ValueChanged += new EventHandler(OnValueChanged);
             // 
             // labelSegmentTimeout
             // 
@@ -364,6 +366,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
             0,
             0,
             0});
+            this.numericUpDownSegmentTimeout.ValueChanged += new EventHandler(OnValueChanged);
             // 
             // labelWindowSize
             // 
@@ -397,6 +400,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
             0,
             0,
             0});
+            this.numericUpDownWindowSize.ValueChanged += new EventHandler(OnValueChanged);
             // 
             // labelMaxSegmentAccepted
             // 
@@ -430,6 +434,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
             0,
             0,
             0});
+            this.numericUpDownMaxSegmentAccepted.ValueChanged += new EventHandler(OnValueChanged);
             // 
             // labelSegmentation
             // 
@@ -454,6 +459,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
             this.comboBoxSegmentation.Name = "comboBoxSegmentation";
             this.comboBoxSegmentation.Size = new System.Drawing.Size(121, 21);
             this.comboBoxSegmentation.TabIndex = 17;
+            this.comboBoxSegmentation.SelectedIndexChanged += new EventHandler(OnValueChanged);
             // 
             // labelMaxApduLength
             // 
@@ -487,6 +493,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
             0,
             0,
             0});
+            this.numericUpDownMaxApduLength.ValueChanged += new EventHandler(OnValueChanged);
             // 
             // labelClientTsmPoolSize
             // 
@@ -538,6 +545,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
             0,
             0,
             0});
+            this.numericUpDownClientTsmPoolSize.ValueChanged += new EventHandler(OnValueChanged);
             // 
             // numericUpDownMaxRetries
             // 
@@ -557,6 +565,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
             0,
             0,
             0});
+            this.numericUpDownMaxRetries.ValueChanged += new EventHandler(OnValueChanged);
             // 
             // numericUpDownApduTimeout
             // 
@@ -576,6 +585,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
             0,
             0,
             0});
+            this.numericUpDownApduTimeout.ValueChanged += new EventHandler(OnValueChanged);
             // 
             // checkBoxEnabled
             // 
@@ -588,6 +598,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
             this.checkBoxEnabled.TabIndex = 4;
             this.checkBoxEnabled.Text = "Enabled";
             this.checkBoxEnabled.UseVisualStyleBackColor = true;
+            this.checkBoxEnabled.CheckedChanged += new EventHandler(OnValueChanged);
             // 
             // numericUpDownCovLifetime
             // 
@@ -607,6 +618,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
             0,
             0,
             0});
+            this.numericUpDownCovLifetime.ValueChanged += new EventHandler(OnValueChanged);
             // 
             // labelCovLifetime
             // 

@@ -78,6 +78,10 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Background
             // its current sleep.
             if(_bacnetWrapper != null) _bacnetWrapper.Stop();
             _stop = true;
+            // Run registers both again at the next Init.
+            if (_configChanged != null) EnvironmentManager.Instance.UnRegisterReceiver(_configChanged);
+            _configChanged = null;
+            VideoOS.CustomDevelopment.BACnetAPIWrapper.Logger.Instance.LogMessage -= OnBACnetWrapperLogMessage;
            
         }
 

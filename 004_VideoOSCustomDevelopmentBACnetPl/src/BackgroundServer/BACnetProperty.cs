@@ -211,7 +211,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
         /// </summary>
         private void ControlResetTimer()
         {
-            if (_resetTimeOut == 0)
+            if (_resetTimeOut <= 0)
                 return;
 
             if (_resetTimer == null)
@@ -237,7 +237,14 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
                             );
 
             // The value is restored first, so ValueResetEvent handlers already read the default.
-            UpdateValue(_defaultValue, true);
+            lock (_valueLockObj)
+            {
+                // A write that came in while this call waited restarted the countdown, so this
+                // reset is stale.
+                if (_resetTimer.Enabled)
+                    return;
+                UpdateValue(_defaultValue, true);
+            }
 
             lock (_resetEventLockObj)
             {
