@@ -38,11 +38,11 @@ namespace TeldeTor.Tests
 
 		public void Dispose() { foreach (var sp in points) sp.Dispose(); }
 
-		ServicePoint bound(Action<ServiceHandlers> handlers = null, int timeout = 3000)
+		ServicePoint bound(Action<ServiceHandlers> handlers = null, int timeout = 3000, int maxApduLength = ApduProperties.MaxValue.MaxApduLength)
 		{
 			var sp = new ServicePoint(fx.Uri);
 			points.Add(sp);
-			sp.ApduProperties = new ApduProperties(sp.ApduProperties) { Timeout = timeout, MaxRetries = 0 };
+			sp.ApduProperties = new ApduProperties(sp.ApduProperties) { Timeout = timeout, MaxRetries = 0, MaxApduLength = maxApduLength };
 			if (handlers != null) handlers(sp.ServiceHandlers);
 			sp.Bind();
 			return sp;
@@ -70,10 +70,7 @@ namespace TeldeTor.Tests
 		public void BindGivesEachPointItsAddressAndApduProperties()
 		{
 			var a = bound();
-			var b = new ServicePoint(fx.Uri);
-			points.Add(b);
-			b.ApduProperties = new ApduProperties(b.ApduProperties) { MaxApduLength = 480 };
-			b.Bind();
+			var b = bound(maxApduLength: 480);
 
 			Assert.Equal(6, a.Address.Length);
 			Assert.NotEqual(a.Address, b.Address);
@@ -175,12 +172,8 @@ namespace TeldeTor.Tests
 		[Fact]
 		public void AnAckLargerThanTheServersOwnApduIsAborted()
 		{
-			var server = new ServicePoint(fx.Uri);
-			points.Add(server);
-			server.ApduProperties = new ApduProperties(server.ApduProperties) { MaxApduLength = 480 };
-			server.ServiceHandlers.Set((ReadProperty.Indication ind) => ind.Response(
-				new ReadProperty.Ack(ind.Request.ObjectId, ind.Request.PropertyId, AnyValue.New(new CharString(new string('x', 600))))));
-			server.Bind();
+			var server = bound(h => h.Set((ReadProperty.Indication ind) => ind.Response(
+				new ReadProperty.Ack(ind.Request.ObjectId, ind.Request.PropertyId, AnyValue.New(new CharString(new string('x', 600)))))), maxApduLength: 480);
 			var client = bound();
 			client.ApduProperties = new ApduProperties(client.ApduProperties) { Segmentation = Segmentation.None };
 
