@@ -3,6 +3,7 @@ using TeldeTor.Types;
 using System;
 using System.Collections.Generic;
 using System.Collections;
+using System.Linq;
 using System.Reflection;
 using DeviceProperties = VideoOS.CustomDevelopment.BACnetDeviceScan.DeviceProperties;
 
@@ -403,9 +404,9 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
                 object p = ParseObject(Parent.ObjectId.ObjectType, PropertyId, Value);
 
                 // Match filters only fire when the value changes, not on every update that
-                // matches. A null stored value throws here, the error is caught, and the stored
-                // value stays unchanged.
-                if (!_lastParsedObject.Equals(p))
+                // matches. Collections are compared element by element.
+                if (!Equals(_lastParsedObject, p) && !(p is IEnumerable && _lastParsedObject is IEnumerable
+                    && ((IEnumerable)p).Cast<object>().SequenceEqual(((IEnumerable)_lastParsedObject).Cast<object>())))
                 {
                     if (_valueChangedFilter != null)
                     {

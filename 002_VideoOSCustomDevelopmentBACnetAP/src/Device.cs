@@ -199,9 +199,13 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
 			{
 				// Strange objects can fail to respond.
 				// e.g. JACE network-port objects generate a 'Service-Timeout' error
-				Logger.Instance.WriteErrorMessage("Device", "SetProperties", "Device removed collection. RequestStatus:" + result.RequestStatus + ", IsSuccess:" + result.IsSuccess, null);
-				Remove();
-				_site.OnDeviceListChanged();
+				// Such an object is left out and the device keeps the others.
+				Logger.Instance.WriteErrorMessage("Device", "SetProperties", "Object " + objectId + " left out of collection. RequestStatus:" + result.RequestStatus + ", IsSuccess:" + result.IsSuccess, null);
+				if (_tmpObjectListIds.IsEmpty)
+				{
+					_site.OnDeviceListChanged();
+					_site.OnNewDevice(this);
+				}
 				return;
 			}
 

@@ -119,9 +119,10 @@ namespace BACnetAPIWrapper.Tests
 		public void PollingFilterGetsAnEventWhenThePolledValueChanges()
 		{
 			found();
-			wrapper.ValueEventFilters = new List<ValueEventFilter> { presentValueOfAi1(false) };
+			wrapper.ValueEventFilters = new List<ValueEventFilter> { presentValueOfAi1(false),
+				new ValueEventFilter(FakeDevice.Instance, FakeDevice.Instance, "Device", "object-list", false, false, true, 300, ValueEventFilter.FilterTypeEnum.ValueChanged) };
 			wrapper.ValueEventFilters.Clear();
-			Assert.Single(wrapper.ValueEventFilters);
+			Assert.Equal(2, wrapper.ValueEventFilters.Count);
 			Thread.Sleep(1500);
 			Assert.Empty(events);
 
@@ -144,6 +145,27 @@ namespace BACnetAPIWrapper.Tests
 			dev.Set(FakeDevice.Ai1, PropertyId.PresentValue, AnyValue.New(30f), false);
 
 			Assert.Equal("30", nextEvent().Value);
+		}
+
+		[Fact]
+		public void DeviceIsKeptWhenOneOfItsObjectsCannotBeRead()
+		{
+			found();
+			dev.Remove(FakeDevice.Bv2);
+			var second = new BACnetWrapper(3, 0, 10, 1, 1476, Segmentation.None, 2, 1, 3);
+			var secondEvents = new BlockingCollection<ValueEventFilterEventArgs>();
+			second.ValueEventFilterTriggerd += (s, e) => secondEvents.Add(e);
+			second.ValueEventFilters = new List<ValueEventFilter> { presentValueOfAi1(false) };
+			second.Start();
+			try
+			{
+				waitFor(() => second.GetDeviceCount() == 1 && second.GetDevices()[0].BACnetObjectBag.Count == 2, "device not read");
+				dev.Set(FakeDevice.Ai1, PropertyId.PresentValue, AnyValue.New(30f), false);
+				ValueEventFilterEventArgs e;
+				Assert.True(secondEvents.TryTake(out e, 10000), "device dropped");
+				Assert.Equal(1, second.GetDeviceCount());
+			}
+			finally { second.Stop(); }
 		}
 
 		[Fact]
