@@ -22,7 +22,7 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 
 		static bool MatchTag(AsnTag tag)
 		{
-			return tag == TeldeTor.Asn.AppTag.BitString;
+			return tag == AppTag.BitString;
 		}
 
 		BitArray array;

@@ -42,7 +42,7 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 		/// Drives which result handler branch runs; process throws if a result arrives in a state
 		/// that has no branch for it.
 		/// </summary>
-		Device.State state;
+		State state;
 
 		ObjectList objects;
 		/// <summary>
@@ -287,7 +287,7 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 						// to 12 follow.
 						if (idx == 0)
 						{
-							setObjects((int)result.GetAck().Value.Get<UInt16>());
+							setObjects(result.GetAck().Value.Get<UInt16>());
 						}
 						else
 						{
@@ -630,7 +630,7 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 			}
 			else
 			{
-				objId = new TeldeTor.Types.ObjectId();
+				objId = new ObjectId();
 			}
 
 			return ret;

@@ -67,52 +67,52 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
                     // The stream may be shared and positioned elsewhere, so it is rewound to this
                     // value's start before peeking the tag.
                     stream.Position = vImp.Position;
-                    AsnDecoder decoder = new AsnDecoder(stream, (int)vImp.Length);
+                    AsnDecoder decoder = new AsnDecoder(stream, vImp.Length);
                     AsnTag tag = decoder.PeekTag();
                     // Only the application tags listed are recognised; any other tag leaves result
                     // null so the caller formats the raw value instead.
                     switch (tag.Value)
                     {
-                        case 256: // Null
+                        case AsnTag.NullValue:
                             // DBNull stands for a decoded BACnet Null, so it can be told apart
                             // from the null that means decoding failed.
                             result = DBNull.Value;
                             break;
-                        case 257: // Boolean
+                        case AsnTag.BooleanValue:
                             result = value.Get<bool>();
                             break;
-                        case 258: // Unsigned
+                        case AsnTag.UnsignedValue:
                             result = value.Get<uint>();
                             break;
-                        case 259: // Integer
+                        case AsnTag.IntegerValue:
                             result = value.Get<int>();
                             break;
-                        case 260: // Real
+                        case AsnTag.RealValue:
                             result = value.Get<float>();
                             break;
-                        case 261: // Double
+                        case AsnTag.DoubleValue:
                             result = value.Get<double>();
                             break;
-                        case 262: // OctetString
-                            result = value.Get<TeldeTor.Types.OctetString>();
+                        case AsnTag.OctetStringValue:
+                            result = value.Get<OctetString>();
                             break;
-                        case 263: // CharString
-                            result = value.Get<TeldeTor.Types.CharString>();
+                        case AsnTag.CharStringValue:
+                            result = value.Get<CharString>();
                             break;
-                        case 264: // BitString
+                        case AsnTag.BitStringValue:
                             result = value.Get<BitArray>();
                             break;
-                        case 265: // Enumerated
-                            result = value.Get<TeldeTor.Types.EnumU32>();
+                        case AsnTag.EnumValue:
+                            result = value.Get<EnumU32>();
                             break;
-                        case 266: // Date
-                            result = value.Get<TeldeTor.Types.Date>();
+                        case AsnTag.DateValue:
+                            result = value.Get<Date>();
                             break;
-                        case 267: // Time
-                            result = value.Get<TeldeTor.Types.Time>();
+                        case AsnTag.TimeValue:
+                            result = value.Get<Time>();
                             break;
-                        case 268: // ObjectId
-                            result = value.Get<TeldeTor.Types.ObjectId>();
+                        case AsnTag.ObjectIdValue:
+                            result = value.Get<ObjectId>();
                             break;
                     }
                 }
@@ -189,7 +189,7 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 
                 // List is generic, so it is bound to the element type at run time to let a value
                 // known only as object be enumerated.
-                MethodInfo LMethod = typeof(Dumper).GetMethod("List", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).MakeGenericMethod(new Type[] { eType });
+                MethodInfo LMethod = typeof(Dumper).GetMethod("List", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).MakeGenericMethod(eType);
                 string list = (string)LMethod.Invoke(null, new object[] { v });
                 // The formatted list string is returned in both slots, so callers do not get the
                 // decoded collection back.
@@ -256,7 +256,7 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 
                 Type t = value.GetType();
                 if (t.IsEnum)
-                    return new Tuple<object, string>((Enum)value, ToString((Enum)value));
+                    return new Tuple<object, string>(value, ToString((Enum)value));
 
                 // CharString is shown by its contained text rather than its own ToString.
                 if (value is CharString)

@@ -66,7 +66,7 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 
 		private static bool MatchTag(AsnTag tag)
 		{
-			return tag == TeldeTor.Asn.AppTag.Unsigned;
+			return tag == AppTag.Unsigned;
 		}
 
 		public override string ToString()
