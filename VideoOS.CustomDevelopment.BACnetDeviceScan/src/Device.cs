@@ -380,10 +380,10 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 
 		void doNextObject()
 		{
-			var obj = objectIndex();
+			var idx = objectIndex();
 
 			// A negative index from ObjectList means every element has been read.
-			if (obj < 0)
+			if (idx < 0)
 			{
 				CurrentState = State.Properties;
 
@@ -393,7 +393,7 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 			}
 
 			// The element-by-element reads all go to the device object itself.
-			var rq = new ReadProperty.Request(DeviceId, PropertyId.ObjectList, (ArrayIndex)obj);
+			var rq = new ReadProperty.Request(DeviceId, PropertyId.ObjectList, (ArrayIndex)idx);
 
 			lastRequest = rq.BeginInvoke(this, asyncResult =>
 			{

@@ -60,7 +60,7 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 			};
 			sp.ApduProperties = spApdu;
 
-			Action<IAm.Indication> i1 = (iam) =>
+			Action<IAm.Indication> iAmHandler = (iam) =>
 			{
 				postToMainThread(() =>
 				{
@@ -69,7 +69,7 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 			};
 
 			// Handler must be set before Bind so no I-Am is missed.
-			sp.ServiceHandlers.Set(i1);
+			sp.ServiceHandlers.Set(iAmHandler);
 
 			sp.Bind();
 		}

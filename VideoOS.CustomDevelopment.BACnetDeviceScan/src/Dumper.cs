@@ -54,20 +54,20 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 
         private static object ParseTypelessAnyValue(AnyValue value)
         {
-            // vImp is used only after the null check on value below; a non-AsnValue value makes
-            // vImp null and the catch turns the failure into a null result.
-            AsnValue vImp = value as AsnValue;
+            // asnValue is used only after the null check on value below; a non-AsnValue value makes
+            // asnValue null and the catch turns the failure into a null result.
+            AsnValue asnValue = value as AsnValue;
 
             object result = null;
             try
             {
                 if (value != null)
                 {
-                    Stream stream = vImp.Stream;
+                    Stream stream = asnValue.Stream;
                     // The stream may be shared and positioned elsewhere, so it is rewound to this
                     // value's start before peeking the tag.
-                    stream.Position = vImp.Position;
-                    AsnDecoder decoder = new AsnDecoder(stream, vImp.Length);
+                    stream.Position = asnValue.Position;
+                    AsnDecoder decoder = new AsnDecoder(stream, asnValue.Length);
                     AsnTag tag = decoder.PeekTag();
                     // Only the application tags listed are recognised; any other tag leaves result
                     // null so the caller formats the raw value instead.
@@ -189,8 +189,8 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 
                 // List is generic, so it is bound to the element type at run time to let a value
                 // known only as object be enumerated.
-                MethodInfo LMethod = typeof(Dumper).GetMethod("List", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).MakeGenericMethod(eType);
-                string list = (string)LMethod.Invoke(null, new object[] { v });
+                MethodInfo listMethod = typeof(Dumper).GetMethod("List", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).MakeGenericMethod(eType);
+                string list = (string)listMethod.Invoke(null, new object[] { v });
                 // The formatted list string is returned in both slots, so callers do not get the
                 // decoded collection back.
                 return new Tuple<object, string>(list, list);
