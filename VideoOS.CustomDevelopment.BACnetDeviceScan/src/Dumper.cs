@@ -128,7 +128,7 @@ namespace VideoOS.CustomDevelopment.BACnetDeviceScan
 
         /// <summary>
         /// Convert an AnyValue into its string representation.  Since properties of type AnyValue can have any
-        /// type, pass the expected type.  Alternatively, pass null (but result may be of type ClrRef)
+        /// type, pass the expected type.  Alternatively, pass null (but result may be of type AnyValue)
         /// </summary>
         /// <param name="value">The AnyValue value to convert</param>
         /// <param name="type">The runtime type to convert to</param>
