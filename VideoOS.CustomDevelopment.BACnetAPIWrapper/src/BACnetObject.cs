@@ -138,7 +138,7 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
         {
             get
             {
-                return (int)_objectId.InstanceNumber;
+                return _objectId.InstanceNumber;
             }
         }
 

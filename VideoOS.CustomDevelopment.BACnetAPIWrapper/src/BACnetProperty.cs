@@ -191,40 +191,40 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
                         result = DBNull.Value;
                         break;
                     case 256 + 1:
-                        result = ((AnyValue)v).Get<Boolean>();
+                        result = v.Get<Boolean>();
                         break;
                     case 256 + 2:
-                        result = ((AnyValue)v).Get<UInt32>();
+                        result = v.Get<UInt32>();
                         break;
                     case 256 + 3:
-                        result = ((AnyValue)v).Get<Int32>();
+                        result = v.Get<Int32>();
                         break;
                     case 256 + 4:
-                        result = ((AnyValue)v).Get<Single>();
+                        result = v.Get<Single>();
                         break;
                     case 256 + 5:
-                        result = ((AnyValue)v).Get<double>();
+                        result = v.Get<double>();
                         break;
                     case 256 + 6:
-                        result = ((AnyValue)v).Get<OctetString>();
+                        result = v.Get<OctetString>();
                         break;
                     case 256 + 7:
-                        result = ((AnyValue)v).Get<CharString>();
+                        result = v.Get<CharString>();
                         break;
                     case 256 + 8:
-                        result = ((AnyValue)v).Get<System.Collections.BitArray>();
+                        result = v.Get<System.Collections.BitArray>();
                         break;
                     case 256 + 9:
-                        result = ((AnyValue)v).Get<EnumU32>();
+                        result = v.Get<EnumU32>();
                         break;
                     case 256 + 10:
-                        result = ((AnyValue)v).Get<Date>();
+                        result = v.Get<Date>();
                         break;
                     case 256 + 11:
-                        result = ((AnyValue)v).Get<Time>();
+                        result = v.Get<Time>();
                         break;
                     case 256 + 12:
-                        result = ((AnyValue)v).Get<ObjectId>();
+                        result = v.Get<ObjectId>();
                         break;
                     default:
                         break;

@@ -258,7 +258,7 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
 			try
 			{
 				AnyValue v = result.GetAck().Value;
-				ObjectId[] objectIds = (ObjectId[])v.Get<ObjectId[]>();
+				ObjectId[] objectIds = v.Get<ObjectId[]>();
 
 				foreach (ObjectId o in objectIds)
 				{
