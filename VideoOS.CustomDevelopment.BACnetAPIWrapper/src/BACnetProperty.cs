@@ -187,43 +187,43 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
 
                 switch (dec.PeekTag().Value)
                 {
-                    case 256:
+                    case AsnTag.NullValue:
                         result = DBNull.Value;
                         break;
-                    case 256 + 1:
+                    case AsnTag.BooleanValue:
                         result = v.Get<Boolean>();
                         break;
-                    case 256 + 2:
+                    case AsnTag.UnsignedValue:
                         result = v.Get<UInt32>();
                         break;
-                    case 256 + 3:
+                    case AsnTag.IntegerValue:
                         result = v.Get<Int32>();
                         break;
-                    case 256 + 4:
+                    case AsnTag.RealValue:
                         result = v.Get<Single>();
                         break;
-                    case 256 + 5:
+                    case AsnTag.DoubleValue:
                         result = v.Get<double>();
                         break;
-                    case 256 + 6:
+                    case AsnTag.OctetStringValue:
                         result = v.Get<OctetString>();
                         break;
-                    case 256 + 7:
+                    case AsnTag.CharStringValue:
                         result = v.Get<CharString>();
                         break;
-                    case 256 + 8:
+                    case AsnTag.BitStringValue:
                         result = v.Get<System.Collections.BitArray>();
                         break;
-                    case 256 + 9:
+                    case AsnTag.EnumValue:
                         result = v.Get<EnumU32>();
                         break;
-                    case 256 + 10:
+                    case AsnTag.DateValue:
                         result = v.Get<Date>();
                         break;
-                    case 256 + 11:
+                    case AsnTag.TimeValue:
                         result = v.Get<Time>();
                         break;
-                    case 256 + 12:
+                    case AsnTag.ObjectIdValue:
                         result = v.Get<ObjectId>();
                         break;
                     default:
