@@ -19,7 +19,7 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
         ///</summary>
         public readonly Dictionary<Address, Device> addressBinding;
         ///<summary>
-        /// A dictionary addressBinding of operable devices per the instance number.
+        /// A dictionary instNumBinding of operable devices per the instance number.
         ///</summary>
         public readonly SortedDictionary<Int32, List<Device>> instNumBinding;
 		/// <summary>
