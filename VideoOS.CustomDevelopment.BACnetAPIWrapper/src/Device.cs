@@ -102,8 +102,7 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
 				}
 				d.Remove();
 			}
-			d = new Device(site, iAm); // This will throw if the site has an IP for this DeviceId bound.
-			return d;
+			return new Device(site, iAm); // This will throw if the site has an IP for this DeviceId bound.
 		}
 
 		/// <summary>
