@@ -20,7 +20,7 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
         private volatile bool _hasPollFilters = false;
         private volatile bool _useConfirmedNotifications = false;
         private Device _parent;
-        private volatile bool _isListningForCov = false;
+        private volatile bool _isListeningForCov = false;
         private System.Timers.Timer _subscribeCOVTimer = null;
         
         private List<ValueEventFilter> _filters = new List<ValueEventFilter>();
@@ -51,7 +51,7 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
 
         private static string _className = "BACnetObject";
         /// <summary>
-        /// A failed request only logs and leaves _isListningForCov false; the debug line after it
+        /// A failed request only logs and leaves _isListeningForCov false; the debug line after it
         /// is written whether or not the subscription succeeded.
         /// </summary>
         public void SubscribeCOV()
@@ -62,8 +62,8 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
                 // timer picks up whatever the last filter assignment chose.
                 TeldeTor.Types.SubscribeCov.Request r = new SubscribeCov.Request(_parent.ServicePoint.ProcessId, _objectId, _useConfirmedNotifications, _lifetimeCov);
                 var res = r.Invoke(_parent);
-                _isListningForCov = res.IsSuccess;
-                if (!_isListningForCov)
+                _isListeningForCov = res.IsSuccess;
+                if (!_isListeningForCov)
                 {
                     Logger.Instance.WriteErrorMessage(_className, "SubscribeCOV", "Failed to subscribe to COV [" + IdString + "]. " + "Error: " + res.GetError().ToString());
                 }
@@ -91,7 +91,7 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
                     _subscribeCOVTimer = null;
                 }
 
-                if (_isListningForCov)
+                if (_isListeningForCov)
                 {
                     // This overload, with no confirmed flag or lifetime, is the one used to cancel
                     // the subscription.
@@ -104,7 +104,7 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
                     Logger.Instance.WriteDebugMessage(2, _className, "UnSubscribeCOV", "Done unsubscribing COV object [" + IdString + "]");
                     // The flag is cleared even when the cancel request fails, so the next filter
                     // assignment will subscribe again.
-                    _isListningForCov = false;
+                    _isListeningForCov = false;
                 }
             }
             catch(Exception ex)
@@ -216,7 +216,7 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
                     //Subscribe or unsubscribe
                     // A renewal timer left by a failed subscription counts too, so it stops when
                     // no COV filter is left.
-                    if (_isListningForCov || _subscribeCOVTimer != null)
+                    if (_isListeningForCov || _subscribeCOVTimer != null)
                     {
                         // A change in confirmed mode needs a fresh subscription, so the old one is
                         // cancelled here and the block below subscribes again.
@@ -227,7 +227,7 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
                     }
                     // Also runs right after the unsubscribe above, or after a failed subscription;
                     // UnSubscribeCOV stops and nulls the old timer, so a new one replaces it here.
-                    if (_hasObjCOVFilters && !_isListningForCov)
+                    if (_hasObjCOVFilters && !_isListeningForCov)
                     {
                         UnSubscribeCOV();
                         SubscribeCOV();

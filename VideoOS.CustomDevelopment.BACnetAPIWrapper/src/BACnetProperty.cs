@@ -97,7 +97,7 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
             }
         }
 
-        public bool HasPollFilers
+        public bool HasPollFilters
         {
             get
             {

@@ -281,7 +281,7 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
 		
 		#endregion
 
-		#region ValueEventFolters
+		#region ValueEventFilters
 
 		
 		public List<ValueEventFilter> ValueEventFilters

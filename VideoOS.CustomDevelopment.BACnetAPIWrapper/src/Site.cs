@@ -238,7 +238,7 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
 			return devs;
 		}
 
-        public void SetApduProperties(Int32 apduTimeout, Int32 maxRetries, Int32 maxApduLength, Segmentation segmentation, UInt16 maxSegmentAccepted, Byte windowSize, Int32 segmetTimeout) 
+        public void SetApduProperties(Int32 apduTimeout, Int32 maxRetries, Int32 maxApduLength, Segmentation segmentation, UInt16 maxSegmentAccepted, Byte windowSize, Int32 segmentTimeout) 
         {
             try
             {
@@ -252,7 +252,7 @@ namespace VideoOS.CustomDevelopment.BACnetAPIWrapper
                                                       Segmentation = segmentation,
                                                       MaxSegmentsAccepted = maxSegmentAccepted,
                                                       WindowSize = windowSize,
-                                                      SegmentTimeout = segmetTimeout
+                                                      SegmentTimeout = segmentTimeout
                                                   };
             } 
             catch (Exception exc) 
