@@ -126,13 +126,13 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
 
                 if( removedSubList.Count > 0 )
                 {
-                    Logger.LogDebug( 3, nameof( BACnetCOVManager ), nameof( LifeTimeChecker ), string.Format( "Removing obsolete subscriptions, count: {0}", removedSubList.Count  ) );
-                    if( LogLevel.Instance.Level > 3 )
+                    Logger.LogDebug( Constants.LOGLEVEL_DEBUG, nameof( BACnetCOVManager ), nameof( LifeTimeChecker ), string.Format( "Removing obsolete subscriptions, count: {0}", removedSubList.Count  ) );
+                    if( LogLevel.Instance.Level > Constants.LOGLEVEL_DEBUG )
                     {
                         foreach( BACnetCOVSubscription sub in removedSubList )
                         {
                             string info = string.Format( "Removed subscription, Adr: {0}, Id: {1}, DeviceId: {2}, ObjectId: {3}, Lifetime: {4}, PropCount: {5}", sub.Info.remoteDevice.Address, sub.Info.SubscriberProcessId, sub.Info.deviceId, sub.Info.objectId, sub.Info.Lifetime, sub.Info.propertyIDs.Count );
-                            Logger.LogDebug( 4, nameof( BACnetCOVManager ), nameof( LifeTimeChecker ), info );
+                            Logger.LogDebug( (int)LogLevel.iLevels.LOG_VERBOSE1, nameof( BACnetCOVManager ), nameof( LifeTimeChecker ), info );
                         }
                     }
                 }

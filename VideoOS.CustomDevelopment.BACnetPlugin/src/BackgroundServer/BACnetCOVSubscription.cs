@@ -141,10 +141,10 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
                 result = "Unconfirmed";
             }
 
-            if( LogLevel.Instance.Level > 3 )
+            if( LogLevel.Instance.Level > Constants.LOGLEVEL_DEBUG )
             {
                 string info = string.Format( "SubscribeAdr: {0}, SubscribeId: {1}, DeviceId: {2}, ObjectId: {3}, TimeRemaining: {4}, ConfCOVResult: {5}", Info.remoteDevice.Address, Info.SubscriberProcessId, Info.deviceId, Info.objectId, timeRemaining, result );
-                Logger.LogDebug( 4, nameof( BACnetCOVSubscription ), nameof( SendCOVNotification ), info );
+                Logger.LogDebug( (int)LogLevel.iLevels.LOG_VERBOSE1, nameof( BACnetCOVSubscription ), nameof( SendCOVNotification ), info );
             }
         }
     }

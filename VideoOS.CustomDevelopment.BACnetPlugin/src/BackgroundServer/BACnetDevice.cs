@@ -30,7 +30,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
                 _servicePoint.Dispose();
                 _servicePoint = null;
             }
-            Logger.LogDebug( 2, nameof( BACnetDevice ), nameof( OnStop ), "BACnet device stopped" );
+            Logger.LogDebug( Constants.LOGLEVEL_INFO, nameof( BACnetDevice ), nameof( OnStop ), "BACnet device stopped" );
         }
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
             deviceObj.UpdatePropertyValue( PropertyId.ApduTimeout, AnyValue.New<uint>( (uint)_servicePoint.ApduProperties.Timeout ) );
             deviceObj.UpdatePropertyValue( PropertyId.NumberOfApduRetries, AnyValue.New<uint>( (uint)_servicePoint.ApduProperties.MaxRetries ) );
 
-            Logger.LogDebug( 2, nameof( BACnetDevice ), nameof( OnStart ), "BACnet device started" );
+            Logger.LogDebug( Constants.LOGLEVEL_INFO, nameof( BACnetDevice ), nameof( OnStart ), "BACnet device started" );
         }
 
         /// <summary>
@@ -92,13 +92,13 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
             }
 
             var iamReq = new IAm.Request( _BACDef.BACnetDeviceId, _servicePoint.ApduProperties.MaxApduLength, _servicePoint.ApduProperties.Segmentation, 784 );
-            var adr = new Broadcast( _servicePoint, 65535 );
+            var adr = new Broadcast( _servicePoint, Broadcast.GlobalNet );
             iamReq.Send( adr );
         }
 
         private void IndicateError( Action<Error> errorFunc, Error error )
         {
-            Logger.LogDebug( 3, nameof( BACnetDevice ), nameof( IndicateError ), string.Format( "Error: {0}", error.ToString() ) );
+            Logger.LogDebug( Constants.LOGLEVEL_DEBUG, nameof( BACnetDevice ), nameof( IndicateError ), string.Format( "Error: {0}", error.ToString() ) );
             errorFunc( error );
         }
 
@@ -195,7 +195,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
 
             if( obj == null )
             {
-                Logger.LogDebug( 3, nameof( BACnetDevice ), nameof( SetCameraEvent ), string.Format( "Failed while getting camera object, Guid: {0}", objectGuid.ToString() ) );
+                Logger.LogDebug( Constants.LOGLEVEL_DEBUG, nameof( BACnetDevice ), nameof( SetCameraEvent ), string.Format( "Failed while getting camera object, Guid: {0}", objectGuid.ToString() ) );
                 return;
             }
 
@@ -215,7 +215,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
 
             if( obj == null )
             {
-                Logger.LogDebug( 3, nameof( BACnetDevice ), nameof( SetTriggerIndication ), string.Format( "Failed while getting trigger object, Guid: {0}", objectGuid.ToString() ) );
+                Logger.LogDebug( Constants.LOGLEVEL_DEBUG, nameof( BACnetDevice ), nameof( SetTriggerIndication ), string.Format( "Failed while getting trigger object, Guid: {0}", objectGuid.ToString() ) );
                 return;
             }
 

@@ -96,7 +96,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
 
         private object ConfigChangedMessageFunc( Message message, FQID sender, FQID related )
         {
-            Logger.LogDebug( 4, nameof( BACnetDeviceBackgroundPlugin ), nameof( ConfigChangedMessageFunc ), 
+            Logger.LogDebug( (int)LogLevel.iLevels.LOG_VERBOSE1, nameof( BACnetDeviceBackgroundPlugin ), nameof( ConfigChangedMessageFunc ), 
                 string.Format("MsgID: {0}, Reason: {1}", message.MessageId, message.Reason ) );
 
             // Notifications that arrive while the timer is pending are merged into one start, 10
@@ -116,7 +116,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
             // NOTE: The BACnet device cannot be updated at change, need to restart the Server
             if( _bDeviceStated )
             {
-                Logger.LogDebug( 3, nameof( BACnetDeviceBackgroundPlugin ), nameof( ConfigChangedMessageFunc ), 
+                Logger.LogDebug( Constants.LOGLEVEL_DEBUG, nameof( BACnetDeviceBackgroundPlugin ), nameof( ConfigChangedMessageFunc ), 
                     string.Format("BACnet device already started, configuration change ignored, restart service to apply changes" ) );
                 return;
             }
@@ -139,11 +139,11 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
             catch( Exception ex )
             {
                 string info = string.Format( "Failed to get options, default settings will be used. Error messge: {0}", ex.ToString() );
-                Logger.LogDebug( 3, nameof( BACnetDeviceBackgroundPlugin ), nameof( GetDeviceSettings ), info );
+                Logger.LogDebug( Constants.LOGLEVEL_DEBUG, nameof( BACnetDeviceBackgroundPlugin ), nameof( GetDeviceSettings ), info );
             }
 
             bool enabled = true;
-            int instNo = 1234;
+            int instNo = Constants.ServerSettingDefaultInstanceNumber;
 
             // A value that does not parse leaves the output at false or 0, because TryParse sets
             // it on failure, not at the defaults.
@@ -207,7 +207,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
                         break;
                 }
 
-                Logger.LogDebug( 3, nameof( BACnetDeviceBackgroundPlugin ), nameof( NewEventMessageFunc ), string.Format( "Camera Event message: {0}, state: {1}", baseData.EventHeader.Message, newState ) );
+                Logger.LogDebug( Constants.LOGLEVEL_DEBUG, nameof( BACnetDeviceBackgroundPlugin ), nameof( NewEventMessageFunc ), string.Format( "Camera Event message: {0}, state: {1}", baseData.EventHeader.Message, newState ) );
                 // _bacNetDevice is null when the device was disabled at Init.
                 _bacNetDevice.SetCameraEvent( baseData.EventHeader.Source.FQID.ObjectId, baseData.EventHeader.Timestamp, baseData.EventHeader.Message, newState );
 
@@ -215,7 +215,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
             }
             else if( baseData.EventHeader.Source.FQID.Kind == Kind.TriggerEvent )
             {
-                Logger.LogDebug( 3, nameof( BACnetDeviceBackgroundPlugin ), nameof( NewEventMessageFunc ), string.Format( "Trigger Event message: {0}", baseData.EventHeader.Message ) );
+                Logger.LogDebug( Constants.LOGLEVEL_DEBUG, nameof( BACnetDeviceBackgroundPlugin ), nameof( NewEventMessageFunc ), string.Format( "Trigger Event message: {0}", baseData.EventHeader.Message ) );
                 _bacNetDevice.SetTriggerIndication( baseData.EventHeader.Source.FQID.ObjectId, baseData.EventHeader.Timestamp );
             }
 

@@ -52,7 +52,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Common
                         }
 
                         //default to importance
-                        int result = 2;
+                        int result = (int)iLevels.LOG_INFO;
                         try
                         {
                             string logLevel = ConfigProperties.ReadConfigurationSetting("LogLevel");

@@ -31,12 +31,12 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Common
         {
             // At level 2 or below only the message is logged. Above that, ToString adds the
             // exception type and stack trace.
-            LogError(nameofClass, nameofMethod, LogLevel.Instance.Level <= 2 ? ex.Message : ex.ToString());
+            LogError(nameofClass, nameofMethod, LogLevel.Instance.Level <= Constants.LOGLEVEL_INFO ? ex.Message : ex.ToString());
         }
 
         public static void LogException(string nameofClass, string nameofMethod, string msg, Exception ex)
         {
-            LogError(nameofClass, nameofMethod, msg + (LogLevel.Instance.Level <= 2 ? ex.Message : ex.ToString()));
+            LogError(nameofClass, nameofMethod, msg + (LogLevel.Instance.Level <= Constants.LOGLEVEL_INFO ? ex.Message : ex.ToString()));
         }
 
         public static void LogError(string nameofClass, string nameofMethod, string msg)
