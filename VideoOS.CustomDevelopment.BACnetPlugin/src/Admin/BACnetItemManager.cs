@@ -694,24 +694,21 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
         /// </summary>
         public override List<Item> GetItems()
         {
-            List<Item> items = Configuration.Instance.GetItemConfigurations(BACnetDefinition.BACnetPluginId, null, _kind);
-            return items;
+            return Configuration.Instance.GetItemConfigurations(BACnetDefinition.BACnetPluginId, null, _kind);
         }
         /// <summary>
         /// Called when the Item has to retrieve its child items.
         /// </summary>
         public override List<Item> GetItems(Item parentItem)
         {
-            List<Item> items = Configuration.Instance.GetItemConfigurations(BACnetDefinition.BACnetPluginId, parentItem, _kind);
-            return items;
+            return Configuration.Instance.GetItemConfigurations(BACnetDefinition.BACnetPluginId, parentItem, _kind);
         }
         /// <summary>
         /// This method is called when retrieving the current configuration for an Item.
         /// </summary>
         public override Item GetItem(FQID fqid)
         {
-            Item item = Configuration.Instance.GetItemConfiguration(BACnetDefinition.BACnetPluginId, _kind, fqid.ObjectId);
-            return item;
+            return Configuration.Instance.GetItemConfiguration(BACnetDefinition.BACnetPluginId, _kind, fqid.ObjectId);
         }
         /// <summary>
         /// Retrieves EventGroup objects.

@@ -66,7 +66,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
             _servicePoint.Bind();
 
             // Update APDU properties
-            BACnetObject deviceObj = _BACDef.GetObject( (ObjectId)_BACDef.BACnetDeviceId );
+            BACnetObject deviceObj = _BACDef.GetObject( _BACDef.BACnetDeviceId );
             deviceObj.UpdatePropertyValue( PropertyId.MaxApduLengthAccepted, AnyValue.New<uint>( (uint)_servicePoint.ApduProperties.MaxApduLength ) );
             deviceObj.UpdatePropertyValue( PropertyId.SegmentationSupported, AnyValue.New<Segmentation>( _servicePoint.ApduProperties.Segmentation ) );
             deviceObj.UpdatePropertyValue( PropertyId.ApduTimeout, AnyValue.New<uint>( (uint)_servicePoint.ApduProperties.Timeout ) );

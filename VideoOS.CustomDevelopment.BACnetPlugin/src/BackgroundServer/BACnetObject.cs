@@ -309,9 +309,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
 
         public List<TeldeTor.Types.CovSubscription> GetCovSubscriptions()
         {  
-            List<TeldeTor.Types.CovSubscription> coll = _covMgr.GetSubscriptions();
-
-            return coll;
+            return _covMgr.GetSubscriptions();
         }
 
         #endregion

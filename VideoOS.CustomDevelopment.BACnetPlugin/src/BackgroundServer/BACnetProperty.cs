@@ -223,7 +223,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
                 _resetTimer.AutoReset = false;
             }
             _resetTimer.Stop();
-            _resetTimer.Interval = (double)_resetTimeOut;
+            _resetTimer.Interval = _resetTimeOut;
             _resetTimer.Start();
         }
 
