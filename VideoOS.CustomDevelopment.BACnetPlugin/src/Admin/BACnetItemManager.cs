@@ -529,25 +529,25 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
                 List<BACnetProperty> bacnetProperties = new List<BACnetProperty>();
                 foreach (var kvp in properties)
                 {
-                    string supported = "";
+                    string type = "";
                     object value = kvp.Value.Item1;
                     if (value == null)
                     {
                         // A property with no value is tagged "null". ToFilterString has no branch
                         // for that tag, so a match on it always reports as disabled.
-                        supported = "null";
+                        type = "null";
                     }
                     else if (value is TeldeTor.Types.CharString || value is String)
                     {
-                        supported = "string";
+                        type = "string";
                     }
                     else if (value is SByte || value is Byte || value is Int16 || value is UInt16 || value is Int32 || value is UInt32 || value is Int64 || value is UInt64 || value is Single || value is Double  || value is Decimal)
                     {
-                        supported = "numeric";
+                        type = "numeric";
                     }
                     else if (value is Boolean)
                     {
-                        supported = "boolean";
+                        type = "boolean";
                     }
                     else if (value.GetType().IsEnum)
                     {
@@ -555,27 +555,27 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
                         // value-match UI can offer them without loading the enum type. For
                         // example, a two-member enum yields "Enum[Type]:A,B,". Each name keeps a
                         // trailing comma, and ToFilterString only checks the "Enum" prefix.
-                        supported = "Enum[" + value.GetType().ToString() + "]:";
+                        type = "Enum[" + value.GetType().ToString() + "]:";
                         foreach (object val in Enum.GetValues(value.GetType()))
                         {
-                            supported = supported + val.ToString() + ",";
+                            type = type + val.ToString() + ",";
                         }
                     }
                     else
                     {
-                        supported = value.GetType().ToString();
+                        type = value.GetType().ToString();
                         // The BitArray type defined in the device-scan namespace is reduced to the
                         // short name "BitArray". Any other unmatched type keeps its full type name
                         // as its Type text.
-                        if (supported.StartsWith("VideoOS.CustomDevelopment.BACnetDeviceScan.BitArray")) //custom definition
+                        if (type.StartsWith("VideoOS.CustomDevelopment.BACnetDeviceScan.BitArray")) //custom definition
                         {
-                            supported = "BitArray";
+                            type = "BitArray";
                         }
                     }
                     // The stored Value is the display text in Item2, not the raw object. Only the
                     // type tag is derived from the object itself.
-                    BACnetProperty BACnetProperty = new BACnetProperty() { PropertyID = Dumper.ToString(kvp.Key), Type = supported, Value = kvp.Value.Item2 };
-                    bacnetProperties.Add(BACnetProperty);
+                    BACnetProperty bacnetProperty = new BACnetProperty() { PropertyID = Dumper.ToString(kvp.Key), Type = type, Value = kvp.Value.Item2 };
+                    bacnetProperties.Add(bacnetProperty);
                 }
                 StringWriter stringwriter = new System.IO.StringWriter();
                 XmlSerializer serializer = new XmlSerializer(typeof(List<BACnetProperty>));
@@ -624,13 +624,13 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
                 BACnetObject bacnetObject = ((DeviceScanUserControl)addUserControl).SelectedObject;
                 // The MAC address is the fallback display name. It is replaced by "device.object"
                 // only when both names are known, for example "AHU1.SupplyTemp".
-                string mac = bacnetObject.Device.Address.Mac.ToString();
+                string itemName = bacnetObject.Device.Address.Mac.ToString();
                 if (bacnetObject.DeviceProperties.ContainsKey(PropertyId.ObjectName) &&
                     bacnetObject.Properties.ContainsKey(PropertyId.ObjectName))
                 {
-                    mac = bacnetObject.DeviceProperties[PropertyId.ObjectName].Item2 + "." + bacnetObject.Properties[PropertyId.ObjectName].Item2;
+                    itemName = bacnetObject.DeviceProperties[PropertyId.ObjectName].Item2 + "." + bacnetObject.Properties[PropertyId.ObjectName].Item2;
                 }
-                CurrentItem = new Item(suggestedFQID, mac);
+                CurrentItem = new Item(suggestedFQID, itemName);
                 if (bacnetObject.DeviceProperties.ContainsKey(PropertyId.ObjectName))
                 {
                     CurrentItem.Properties[Constants.OBJPROP_DEVICENAME] = bacnetObject.DeviceProperties[PropertyId.ObjectName].Item2;

@@ -204,7 +204,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
                 // A null Settings on the control is treated as a failure, not as nothing to save.
                 if (_toolsOptionsDialogUserControl.Settings != null)
                 {
-                    XmlNode xmlFindStringComponentNode = null;
+                    XmlNode settingsNode = null;
                     try
                     {
                         List<Setting<string, string>> settingCollection = new List<Setting<string, string>>();
@@ -214,11 +214,11 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
                         // FillContent.
                         foreach (KeyValuePair<string, string> setting in _settings)
                         {
-                            Setting<string, string> baseDevice = new Setting<string, string>();
-                            baseDevice.Key = setting.Key;
-                            baseDevice.Value = setting.Value;
+                            Setting<string, string> entry = new Setting<string, string>();
+                            entry.Key = setting.Key;
+                            entry.Value = setting.Value;
 
-                            settingCollection.Add(baseDevice);
+                            settingCollection.Add(entry);
                         }
 
                         XmlSerializer SerializerObj = new XmlSerializer(settingCollection.GetType());
@@ -236,11 +236,11 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
                         // "ArrayOfSetting" is the root element name XmlSerializer produces for
                         // this list type; if the type or its name changes, this lookup returns
                         // null and the save fails.
-                        xmlFindStringComponentNode = xmlDocument.SelectSingleNode("ArrayOfSetting");
+                        settingsNode = xmlDocument.SelectSingleNode("ArrayOfSetting");
 
-                        if (xmlFindStringComponentNode != null)
+                        if (settingsNode != null)
                         {
-                            bool wasSavedOk = SaveSettingsXml(xmlFindStringComponentNode, false);
+                            bool wasSavedOk = SaveSettingsXml(settingsNode, false);
                             if (!wasSavedOk)
                             {
                                 _toolsOptionsDialogUserControl.ShowFailedToSaveSettingsMessage();

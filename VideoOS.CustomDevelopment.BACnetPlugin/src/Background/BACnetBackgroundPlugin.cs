@@ -463,7 +463,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Background
                         int ObjectInstanceNumber;
 
                         bool useObjectCov = false;
-                        bool useConListNotifications = false;
+                        bool useConfNotifications = false;
                         bool useObjectPolling = false;
 
                         // An object item is used only if it has device id, object id and object
@@ -475,7 +475,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Background
                             // A missing or unparseable flag stays false, so COV, confirmed
                             // notifications and polling are each off unless set to "true".
                             if (bacnetObjectItem.Properties.ContainsKey(Constants.OBJPROP_USE_OBJECT_COV)) { bool.TryParse(bacnetObjectItem.Properties[Constants.OBJPROP_USE_OBJECT_COV], out useObjectCov); }
-                            if (bacnetObjectItem.Properties.ContainsKey(Constants.OBJPROP_USE_CONF_NOTIFICATIONS)) { bool.TryParse(bacnetObjectItem.Properties[Constants.OBJPROP_USE_CONF_NOTIFICATIONS], out useConListNotifications); }
+                            if (bacnetObjectItem.Properties.ContainsKey(Constants.OBJPROP_USE_CONF_NOTIFICATIONS)) { bool.TryParse(bacnetObjectItem.Properties[Constants.OBJPROP_USE_CONF_NOTIFICATIONS], out useConfNotifications); }
                             if (bacnetObjectItem.Properties.ContainsKey(Constants.OBJPROP_USE_OBJECTPOLLING)) { bool.TryParse(bacnetObjectItem.Properties[Constants.OBJPROP_USE_OBJECTPOLLING], out useObjectPolling); }
 
                             Logger.LogDebug(Constants.LOGLEVEL_DEBUG, _className, MethodBase.GetCurrentMethod().Name, "Object Item [" + bacnetObjectItem.Name + "]. Device(" + DeviceInstanceNumber + ") Name:'" + (bacnetObjectItem.Properties.ContainsKey(Constants.OBJPROP_DEVICENAME) ? bacnetObjectItem.Properties[Constants.OBJPROP_DEVICENAME] : "'Unknown device name'") + "', Object(" + ObjectInstanceNumber + " | " + ObjectTypeName + ") name: '" + (bacnetObjectItem.Properties.ContainsKey(Constants.OBJPROP_OBJECTNAME) ? bacnetObjectItem.Properties[Constants.OBJPROP_OBJECTNAME] : "'Unknown object name'") + "'");
@@ -500,7 +500,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Background
                                             // Each filter is also collected in the filters list.
                                             // The list is the set of valid filters used afterwards
                                             // to remove mappings that are no longer configured.
-                                            filters.Add(newVEF = new ValueEventFilter(DeviceInstanceNumber, ObjectInstanceNumber, ObjectTypeName, PropertyName, useObjectCov, useConListNotifications, useObjectPolling, _covLifetime, ValueEventFilter.FilterTypeEnum.ValueChanged, null, null));
+                                            filters.Add(newVEF = new ValueEventFilter(DeviceInstanceNumber, ObjectInstanceNumber, ObjectTypeName, PropertyName, useObjectCov, useConfNotifications, useObjectPolling, _covLifetime, ValueEventFilter.FilterTypeEnum.ValueChanged, null, null));
                                             if (UpdateFilter(newVEF, propertyItem))
                                             {
                                                 //if a filter is added the server objects must be updated
@@ -518,7 +518,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Background
                                         // made and any old one is removed.
                                         if (valueMatchAChecked && propertyItem.Properties.ContainsKey(Constants.PROPPROP_VALUEMATCHASELECTEDVALUE) && propertyItem.Properties.ContainsKey(Constants.PROPPROP_VALUEMATCHATEXTFIELD))
                                         {
-                                            filters.Add(newVEF = new ValueEventFilter(DeviceInstanceNumber, ObjectInstanceNumber, ObjectTypeName, PropertyName, useObjectCov, useConListNotifications, useObjectPolling, _covLifetime, ValueEventFilter.FilterTypeEnum.ValueMatchA, propertyItem.Properties[Constants.PROPPROP_VALUEMATCHASELECTEDVALUE], propertyItem.Properties[Constants.PROPPROP_VALUEMATCHATEXTFIELD]));
+                                            filters.Add(newVEF = new ValueEventFilter(DeviceInstanceNumber, ObjectInstanceNumber, ObjectTypeName, PropertyName, useObjectCov, useConfNotifications, useObjectPolling, _covLifetime, ValueEventFilter.FilterTypeEnum.ValueMatchA, propertyItem.Properties[Constants.PROPPROP_VALUEMATCHASELECTEDVALUE], propertyItem.Properties[Constants.PROPPROP_VALUEMATCHATEXTFIELD]));
                                             if (UpdateFilter(newVEF, propertyItem))
                                             {
                                                 //if a filter is added the server objects must be updated
@@ -532,7 +532,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Background
                                     {
                                         if (valueMatchBChecked && propertyItem.Properties.ContainsKey(Constants.PROPPROP_VALUEMATCHBSELECTEDVALUE) && propertyItem.Properties.ContainsKey(Constants.PROPPROP_VALUEMATCHBTEXTFIELD))
                                         {
-                                            filters.Add(newVEF = new ValueEventFilter(DeviceInstanceNumber, ObjectInstanceNumber, ObjectTypeName, PropertyName, useObjectCov, useConListNotifications, useObjectPolling, _covLifetime, ValueEventFilter.FilterTypeEnum.ValueMatchB, propertyItem.Properties[Constants.PROPPROP_VALUEMATCHBSELECTEDVALUE], propertyItem.Properties[Constants.PROPPROP_VALUEMATCHBTEXTFIELD]));
+                                            filters.Add(newVEF = new ValueEventFilter(DeviceInstanceNumber, ObjectInstanceNumber, ObjectTypeName, PropertyName, useObjectCov, useConfNotifications, useObjectPolling, _covLifetime, ValueEventFilter.FilterTypeEnum.ValueMatchB, propertyItem.Properties[Constants.PROPPROP_VALUEMATCHBSELECTEDVALUE], propertyItem.Properties[Constants.PROPPROP_VALUEMATCHBTEXTFIELD]));
                                             if (UpdateFilter(newVEF, propertyItem))
                                             {
                                                 //if a filter is added the server objects must be updated
@@ -546,7 +546,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Background
                                     {
                                         if (valueMatchCChecked && propertyItem.Properties.ContainsKey(Constants.PROPPROP_VALUEMATCHCSELECTEDVALUE) && propertyItem.Properties.ContainsKey(Constants.PROPPROP_VALUEMATCHCTEXTFIELD))
                                         {
-                                            filters.Add(newVEF = new ValueEventFilter(DeviceInstanceNumber, ObjectInstanceNumber, ObjectTypeName, PropertyName, useObjectCov, useConListNotifications, useObjectPolling, _covLifetime, ValueEventFilter.FilterTypeEnum.ValueMatchC, propertyItem.Properties[Constants.PROPPROP_VALUEMATCHCSELECTEDVALUE], propertyItem.Properties[Constants.PROPPROP_VALUEMATCHCTEXTFIELD]));
+                                            filters.Add(newVEF = new ValueEventFilter(DeviceInstanceNumber, ObjectInstanceNumber, ObjectTypeName, PropertyName, useObjectCov, useConfNotifications, useObjectPolling, _covLifetime, ValueEventFilter.FilterTypeEnum.ValueMatchC, propertyItem.Properties[Constants.PROPPROP_VALUEMATCHCSELECTEDVALUE], propertyItem.Properties[Constants.PROPPROP_VALUEMATCHCTEXTFIELD]));
                                             if (UpdateFilter(newVEF, propertyItem))
                                             {
                                                 //if a filter is added the server objects must be updated

@@ -86,12 +86,12 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
                 return 0;
 
             TimeSpan span = DateTime.Now - _subscriptionTime;
-            int timeRemin = Info.Lifetime - (int)span.TotalSeconds;
+            int timeRemaining = Info.Lifetime - (int)span.TotalSeconds;
 
-            if( timeRemin < 0 )
-                timeRemin = 0;
+            if( timeRemaining < 0 )
+                timeRemaining = 0;
 
-            return timeRemin;
+            return timeRemaining;
         }
 
         /// <summary>

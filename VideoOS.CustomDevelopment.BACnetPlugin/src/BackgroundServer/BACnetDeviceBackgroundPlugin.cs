@@ -22,7 +22,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
         private object _newEventMessageObject;
 
         private BACnetDevice _bacNetDevice;
-        private volatile bool _bDeviceStated = false;
+        private volatile bool _bDeviceStarted = false;
         private Timer _systemConfigUpdateTimer;
 
         public override Guid Id { get { return BACnetDefinition.BACnetDeviceBackgroundPlugin; } }
@@ -114,7 +114,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
         private void UpdateBACnetDevice( Object state )
         {
             // NOTE: The BACnet device cannot be updated at change, need to restart the Server
-            if( _bDeviceStated )
+            if( _bDeviceStarted )
             {
                 Logger.LogDebug( Constants.LOGLEVEL_DEBUG, nameof( BACnetDeviceBackgroundPlugin ), nameof( ConfigChangedMessageFunc ), 
                     string.Format("BACnet device already started, configuration change ignored, restart service to apply changes" ) );
@@ -123,7 +123,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
 
             // If Init returned early because the device was disabled, _bacNetDevice is null here.
             _bacNetDevice.OnStart();
-            _bDeviceStated = true;
+            _bDeviceStarted = true;
 
             _systemConfigUpdateTimer.Dispose();
             _systemConfigUpdateTimer = null;
