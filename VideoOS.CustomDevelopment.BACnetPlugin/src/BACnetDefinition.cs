@@ -24,8 +24,8 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin
         /// existing items and configuration unmatched.
         /// </summary>
         internal static System.Guid BACnetPluginId = new System.Guid("CA07D745-15CA-4A83-BC2D-266746511CEA");
-        internal static System.Guid BACnetBackgroundPlugin = new System.Guid("BC1AEEA0-CCAB-406D-84BE-E3FC2C88ACBD");
-        internal static System.Guid BACnetDeviceBackgroundPlugin = new System.Guid("D7A9038D-2FA6-44A1-B23D-B44047B32642");
+        internal static System.Guid BACnetBackgroundPluginId = new System.Guid("BC1AEEA0-CCAB-406D-84BE-E3FC2C88ACBD");
+        internal static System.Guid BACnetDeviceBackgroundPluginId = new System.Guid("D7A9038D-2FA6-44A1-B23D-B44047B32642");
 
         internal static System.Guid BACnetPluginKind = new System.Guid("7DC60D7C-26B6-4E0B-9B73-4B803416D1C6");
         internal static System.Guid BACnetObjectKind = new System.Guid("7987C70A-7982-4FEE-A8FB-147A2DEA159E");

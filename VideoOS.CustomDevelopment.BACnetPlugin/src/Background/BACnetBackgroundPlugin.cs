@@ -45,7 +45,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Background
         /// </summary>
         public override Guid Id
         {
-            get { return BACnetDefinition.BACnetBackgroundPlugin; }
+            get { return BACnetDefinition.BACnetBackgroundPluginId; }
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
         private volatile bool _bDeviceStarted = false;
         private Timer _systemConfigUpdateTimer;
 
-        public override Guid Id { get { return BACnetDefinition.BACnetDeviceBackgroundPlugin; } }
+        public override Guid Id { get { return BACnetDefinition.BACnetDeviceBackgroundPluginId; } }
 
         public override string Name { get { return "BACnetDevice BackgroundPlugin"; } }
 

@@ -19,7 +19,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.BackgroundServer
         public BACnetDeviceDefinition(int instanceNumber)
         {
             _deviceId = new DeviceId(instanceNumber);
-            _deviceObject = new BACnetObject(new FQID(Guid.Empty, BACnetDefinition.BACnetDeviceBackgroundPlugin, BACnetDefinition.BACnetDeviceKind),
+            _deviceObject = new BACnetObject(new FQID(Guid.Empty, BACnetDefinition.BACnetDeviceBackgroundPluginId, BACnetDefinition.BACnetDeviceKind),
                 "BACnetDevice " + instanceNumber, ObjectType.Device, instanceNumber);
             _deviceObject.AddProperty(new BACnetProperty(PropertyId.ObjectList, AnyValue.New<ObjectId[]>(new ObjectId[] { _deviceId })));
             _deviceObject.AddProperty(new BACnetProperty(PropertyId.MaxApduLengthAccepted, AnyValue.New<uint>(1476)));
