@@ -28,7 +28,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
         private Guid _kind;
 
         private BACnetToolsOptionsDialogPlugin _optionPlugin;
-        private object _configurationSettings;
+        private object _configurationSettingsReceiver;
 
         private int _apduTimeout = Constants.ClientSettingDefaultApduTimeout;
         private int _maxRetries = Constants.ClientSettingDefaultMaxRetries;
@@ -66,7 +66,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
             {
                 // The returned registration token is kept so Close can unregister the same
                 // receiver.
-                _configurationSettings = EnvironmentManager.Instance.RegisterReceiver(new MessageReceiver(ConfigurationSettingsChangedHandler), new Platform.Messaging.MessageIdFilter(BACnetDefinition.BACnetConfigurationSettingsChanged));
+                _configurationSettingsReceiver = EnvironmentManager.Instance.RegisterReceiver(new MessageReceiver(ConfigurationSettingsChangedHandler), new Platform.Messaging.MessageIdFilter(BACnetDefinition.BACnetConfigurationSettingsChanged));
                 LoadConfigurationSettings();
             }
         }
@@ -134,8 +134,8 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
         /// </summary>
         public override void Close()
         {
-            if(_configurationSettings != null)
-                EnvironmentManager.Instance.UnRegisterReceiver(_configurationSettings);
+            if(_configurationSettingsReceiver != null)
+                EnvironmentManager.Instance.UnRegisterReceiver(_configurationSettingsReceiver);
         }
         /// <summary>
         /// Generates a detail UserControl object that will be placed on the page.

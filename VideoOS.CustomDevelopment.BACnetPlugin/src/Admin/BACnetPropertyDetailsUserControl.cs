@@ -192,7 +192,7 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
             // negative number.
             TextBox textBox = (TextBox) sender;
             string text = textBox.Text.Remove(textBox.SelectionStart, textBox.SelectionLength).Insert(textBox.SelectionStart, e.KeyChar.ToString());
-            e.Handled = _type == "numeric" && e.KeyChar != 8 && !double.TryParse(text, out tmp) && text != System.Globalization.NumberFormatInfo.CurrentInfo.NegativeSign;
+            e.Handled = _type == "numeric" && e.KeyChar != (char)Keys.Back && !double.TryParse(text, out tmp) && text != System.Globalization.NumberFormatInfo.CurrentInfo.NegativeSign;
         }
 
         private void SetEnabledState()
