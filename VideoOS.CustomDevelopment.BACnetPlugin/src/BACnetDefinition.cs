@@ -171,14 +171,14 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin
         readonly List<SecurityAction> _securityActions = new List<SecurityAction>();
 
         
-        private UserControl _treeNodeInofUserControl;
+        private UserControl _treeNodeInfoUserControl;
         /// <summary>
         /// A new HelpPage is built on every call, and the field keeps only the latest one.
         /// </summary>
         public override UserControl GenerateUserControl()
         {
-            _treeNodeInofUserControl = new HelpPage();
-            return _treeNodeInofUserControl;
+            _treeNodeInfoUserControl = new HelpPage();
+            return _treeNodeInfoUserControl;
         }
 
         public override bool UserControlFillEntirePanel

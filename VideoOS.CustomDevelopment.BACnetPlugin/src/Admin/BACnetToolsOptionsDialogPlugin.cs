@@ -120,10 +120,10 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
 
                 // The node's outer XML must match the XmlSerializer layout of List<Setting<string,
                 // string>>, which is the same layout SaveChanges writes.
-                XmlSerializer desirializerObj = new XmlSerializer(settingCollection.GetType());
+                XmlSerializer deserializerObj = new XmlSerializer(settingCollection.GetType());
 
                 StringReader stringReader = new StringReader(NodeOuterXML);
-                settingCollection = (List<Setting<string, string>>) desirializerObj.Deserialize(stringReader);
+                settingCollection = (List<Setting<string, string>>) deserializerObj.Deserialize(stringReader);
 
                 foreach (var entry in settingCollection)
                 {
@@ -153,10 +153,10 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Admin
                     List<Setting<string, string>> settingCollection = new List<Setting<string, string>>();
                     string NodeOuterXML = node.OuterXml;
 
-                    XmlSerializer desirializerObj = new XmlSerializer(settingCollection.GetType());
+                    XmlSerializer deserializerObj = new XmlSerializer(settingCollection.GetType());
 
                     StringReader stringReader = new StringReader(NodeOuterXML);
-                    settingCollection = (List<Setting<string, string>>)desirializerObj.Deserialize(stringReader);
+                    settingCollection = (List<Setting<string, string>>)deserializerObj.Deserialize(stringReader);
 
                     // A fresh dictionary replaces the old one, so any control filled earlier keeps
                     // a reference to the old instance.

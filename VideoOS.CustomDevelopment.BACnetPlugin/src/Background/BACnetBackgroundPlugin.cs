@@ -121,18 +121,18 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Background
 
             //Configure BACnet wrapper
             bool clientEnabled = true;
-            Segmentation clientSetttingSegmentation = default(Segmentation);
-            int clientSetttingApduTimeout = Constants.ClientSettingDefaultApduTimeout;
-            int clientSetttingMaxRetries = Constants.ClientSettingDefaultMaxRetries;
-            int clientSetttingClientTsmPoolSize = Constants.ClientSettingDefaultClientTsmPoolSize;
-            int clientSetttingMaxApduLength = Constants.ClientSettingDefaultMaxApduLength;
+            Segmentation clientSettingSegmentation = default(Segmentation);
+            int clientSettingApduTimeout = Constants.ClientSettingDefaultApduTimeout;
+            int clientSettingMaxRetries = Constants.ClientSettingDefaultMaxRetries;
+            int clientSettingClientTsmPoolSize = Constants.ClientSettingDefaultClientTsmPoolSize;
+            int clientSettingMaxApduLength = Constants.ClientSettingDefaultMaxApduLength;
             int clientSettingSegmentTimeout = Constants.ClientSettingDefaultSegmentTimeout;
             int clientSettingCOVLifetime = Constants.ClientSettingDefaultCOVLifetime;
             int clientSettingPollTimerInterval = Constants.ClientSettingDefaultPollTimerInterval;
             int clientSettingWhoIsInterval = Constants.ClientSettingDefaultWhoIsInterval;
 
-            ushort clientSetttingMaxSegmentsAccepted = Constants.ClientSettingDefaultMaxSegmentsAccepted;
-            byte clientSetttingWindowSize = Constants.ClientSettingDefaultWindowSize;
+            ushort clientSettingMaxSegmentsAccepted = Constants.ClientSettingDefaultMaxSegmentsAccepted;
+            byte clientSettingWindowSize = Constants.ClientSettingDefaultWindowSize;
 
             if (clientSettings.ContainsKey(Constants.ClientSetting_Enabled))
             {
@@ -140,32 +140,32 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Background
             }
             if (clientSettings.ContainsKey(Constants.ClientSetting_ApduTimeout))
             {
-                int.TryParse(clientSettings[Constants.ClientSetting_ApduTimeout], out clientSetttingApduTimeout);
+                int.TryParse(clientSettings[Constants.ClientSetting_ApduTimeout], out clientSettingApduTimeout);
             }
             if (clientSettings.ContainsKey(Constants.ClientSetting_MaxRetries))
             {
-                int.TryParse(clientSettings[Constants.ClientSetting_MaxRetries], out clientSetttingMaxRetries);
+                int.TryParse(clientSettings[Constants.ClientSetting_MaxRetries], out clientSettingMaxRetries);
             }
             if (clientSettings.ContainsKey(Constants.ClientSetting_ClientTsmPoolSize))
             {
-                int.TryParse(clientSettings[Constants.ClientSetting_ClientTsmPoolSize], out clientSetttingClientTsmPoolSize);
+                int.TryParse(clientSettings[Constants.ClientSetting_ClientTsmPoolSize], out clientSettingClientTsmPoolSize);
             }
             if (clientSettings.ContainsKey(Constants.ClientSetting_MaxApduLength))
             {
-                int.TryParse(clientSettings[Constants.ClientSetting_MaxApduLength], out clientSetttingMaxApduLength);
+                int.TryParse(clientSettings[Constants.ClientSetting_MaxApduLength], out clientSettingMaxApduLength);
             }
             if (clientSettings.ContainsKey(Constants.ClientSetting_Segmentation))
             {
                 // On a failed parse the segmentation falls back to its default value.
-                clientSetttingSegmentation = (Enum.TryParse(clientSettings[Constants.ClientSetting_Segmentation], out clientSetttingSegmentation) ? clientSetttingSegmentation : default(Segmentation));
+                clientSettingSegmentation = (Enum.TryParse(clientSettings[Constants.ClientSetting_Segmentation], out clientSettingSegmentation) ? clientSettingSegmentation : default(Segmentation));
             }
             if (clientSettings.ContainsKey("MaxSegmentAccepted"))
             {
-                ushort.TryParse(clientSettings["MaxSegmentAccepted"], out clientSetttingMaxSegmentsAccepted);
+                ushort.TryParse(clientSettings["MaxSegmentAccepted"], out clientSettingMaxSegmentsAccepted);
             }
             if (clientSettings.ContainsKey(Constants.ClientSetting_WindowSize))
             {
-                byte.TryParse(clientSettings[Constants.ClientSetting_WindowSize], out clientSetttingWindowSize);
+                byte.TryParse(clientSettings[Constants.ClientSetting_WindowSize], out clientSettingWindowSize);
             }
             if (clientSettings.ContainsKey(Constants.ClientSetting_SegmentTimeout))
             {
@@ -192,14 +192,14 @@ namespace VideoOS.CustomDevelopment.BACnetPlugin.Background
 
             if (clientEnabled)
             {
-                _bacnetWrapper = new BACnetWrapper(clientSetttingApduTimeout, clientSetttingMaxRetries, clientSetttingClientTsmPoolSize, clientSettingPollTimerInterval, clientSetttingMaxApduLength, clientSetttingSegmentation, clientSetttingMaxSegmentsAccepted, clientSetttingWindowSize, clientSettingSegmentTimeout);
+                _bacnetWrapper = new BACnetWrapper(clientSettingApduTimeout, clientSettingMaxRetries, clientSettingClientTsmPoolSize, clientSettingPollTimerInterval, clientSettingMaxApduLength, clientSettingSegmentation, clientSettingMaxSegmentsAccepted, clientSettingWindowSize, clientSettingSegmentTimeout);
 
                 //Register events
                 VideoOS.CustomDevelopment.BACnetAPIWrapper.Logger.Instance.LogMessage += new EventHandler<LogMessageEventArgs>(OnBACnetWrapperLogMessage);
                 _bacnetWrapper.ValueEventFilterTriggerd += new EventHandler<ValueEventFilterEventArgs>(ValueEventFilterTriggerd);
 
                 //Logging is handled by events above
-                Logger.LogDebug(Constants.LOGLEVEL_INFO, _className, "Run", "Starting BACnet wrapper. ApduTimeout:" + clientSetttingApduTimeout + ", MaxRetries:" + clientSetttingMaxRetries + ", ClientTsmPoolSize:" + clientSetttingClientTsmPoolSize + ", PollTimerInterval:" + clientSettingPollTimerInterval +", MaxApduLength:" + clientSetttingMaxApduLength + ", Segmentation:" + clientSetttingSegmentation.ToString() + ", MaxSegmentAccepted:" + clientSetttingMaxSegmentsAccepted + ", WindowSize:" + clientSetttingWindowSize+ ", SegmentTimeout:" + clientSettingSegmentTimeout + ", CovLifetime:" + clientSettingCOVLifetime + ", WhoIsInterval:" + clientSettingWhoIsInterval);
+                Logger.LogDebug(Constants.LOGLEVEL_INFO, _className, "Run", "Starting BACnet wrapper. ApduTimeout:" + clientSettingApduTimeout + ", MaxRetries:" + clientSettingMaxRetries + ", ClientTsmPoolSize:" + clientSettingClientTsmPoolSize + ", PollTimerInterval:" + clientSettingPollTimerInterval +", MaxApduLength:" + clientSettingMaxApduLength + ", Segmentation:" + clientSettingSegmentation.ToString() + ", MaxSegmentAccepted:" + clientSettingMaxSegmentsAccepted + ", WindowSize:" + clientSettingWindowSize+ ", SegmentTimeout:" + clientSettingSegmentTimeout + ", CovLifetime:" + clientSettingCOVLifetime + ", WhoIsInterval:" + clientSettingWhoIsInterval);
                 _bacnetWrapper.Start();
 
                 // The filters for the configuration as it stands are built through the same path
