@@ -57,47 +57,46 @@ namespace TeldeTor.Types
          switch (reason)
          {
             case AbortReason.BufferOverflow:
-               // These codes are raw numbers, not ErrorCode members. They do not follow any change
-               // to the ErrorCode enum and must be kept in step by hand.
-               this.code = 0x0033;
+               // Each reason maps to the ErrorCode member of the same name with an Abort prefix.
+               this.code = (ushort)ErrorCode.AbortBufferOverflow;
                return;
             case AbortReason.InvalidApduInThisState:
-               this.code = 0x0034;
+               this.code = (ushort)ErrorCode.AbortInvalidApduInThisState;
                return;
             case AbortReason.PreemptedByHigherPriorityTask:
-               this.code = 0x0035;
+               this.code = (ushort)ErrorCode.AbortPreemptedByHigherPriorityTask;
                return;
             case AbortReason.SegmentationNotSupported:
-               this.code = 0x0036;
+               this.code = (ushort)ErrorCode.AbortSegmentationNotSupported;
                return;
             
             case AbortReason.SecurityError:
-               this.code = 0x0088;
+               this.code = (ushort)ErrorCode.AbortSecurityError;
                return;
             case AbortReason.InsufficientSecurity:
-               this.code = 0x0087;
+               this.code = (ushort)ErrorCode.AbortInsufficientSecurity;
                return;
             case AbortReason.WindowSizeOutOfRange:
-               this.code = 0x007F;
+               this.code = (ushort)ErrorCode.AbortWindowSizeOutOfRange;
                return;
             case AbortReason.ApplicationExceededReplyTime:
-               this.code = 0x007C;
+               this.code = (ushort)ErrorCode.AbortApplicationExceededReplyTime;
                return;
             case AbortReason.OutOfResources:
-               this.code = 0x007D;
+               this.code = (ushort)ErrorCode.AbortOutOfResources;
                return;
             case AbortReason.TsmTimeout:
-               this.code = 0x007E;
+               this.code = (ushort)ErrorCode.AbortTsmTimeout;
                return;
             case AbortReason.ApduTooLong:
-               this.code = 0x007B;
+               this.code = (ushort)ErrorCode.AbortApduTooLong;
                return;
             
             case AbortReason.Other:
             // Any reason not listed above, including a value with no enum member, gets the same
             // code as Other, so this constructor never fails.
             default:
-               this.code = 0x0038;
+               this.code = (ushort)ErrorCode.AbortOther;
                return;
          }
       }
@@ -108,43 +107,43 @@ namespace TeldeTor.Types
       /// </summary>
       public Error(RejectReason reason)
       {
-         // As with aborts, every reject reason maps into the Communication class, and the codes
-         // are raw numbers kept in step by hand.
+         // As with aborts, every reject reason maps into the Communication class, and to the
+         // ErrorCode member of the same name with a Reject prefix.
          this.cls = (ushort)ErrorClass.Communication;
          switch (reason)
          {
             case RejectReason.BufferOverflow:
-               this.code = 0x003B;
+               this.code = (ushort)ErrorCode.RejectBufferOverflow;
                return;
             case RejectReason.InconsistentParameters:
-               this.code = 0x003C;
+               this.code = (ushort)ErrorCode.RejectInconsistentParameters;
                return;
             case RejectReason.InvalidParameterDataType:
-               this.code = 0x003D;
+               this.code = (ushort)ErrorCode.RejectInvalidParameterDataType;
                return;
             case RejectReason.InvalidTag:
-               this.code = 0x003E;
+               this.code = (ushort)ErrorCode.RejectInvalidTag;
                return;
             case RejectReason.MissingRequiredParameter:
-               this.code = 0x003F;
+               this.code = (ushort)ErrorCode.RejectMissingRequiredParameter;
                return;
             case RejectReason.ParameterOutOfRange:
-               this.code = 0x0040;
+               this.code = (ushort)ErrorCode.RejectParameterOutOfRange;
                return;
             case RejectReason.TooManyArguments:
-               this.code = 0x0041;
+               this.code = (ushort)ErrorCode.RejectTooManyArguments;
                return;
             case RejectReason.UndefinedEnumeration:
-               this.code = 0x0042;
+               this.code = (ushort)ErrorCode.RejectUndefinedEnumeration;
                return;
             case RejectReason.UnrecognizedService:
-               this.code = 0x0043;
+               this.code = (ushort)ErrorCode.RejectUnrecognizedService;
                return;
             
             case RejectReason.Other:
             // Unlisted or undefined reject reasons fall back to the Other code.
             default:
-               this.code = 0x0045;
+               this.code = (ushort)ErrorCode.RejectOther;
                return;
          }
       }
