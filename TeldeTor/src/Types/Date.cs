@@ -158,10 +158,10 @@ namespace TeldeTor.Types
 				case 0:
 					month = "*";
 					break;
-				case 14:
+				case oddMonths_:
 					month = "odd-months";
 					break;
-				case 15:
+				case evenMonths_:
 					month = "even-months";
 					break;
 				default:

@@ -32,11 +32,11 @@ namespace TeldeTor.Types
 			decoder.Read(0, out this.lowLimit);
 			// Each limit is range-checked as soon as it is read. The ordering is checked only
 			// after both are known. Equal limits are allowed.
-			if (this.lowLimit > 4194303u)
+			if (this.lowLimit > DeviceId.MaxInstanceNumber)
 				throw new ValueOutOfRangeException(decoder, this.lowLimit);
 			decoder.CurrentField = "highLimit";
 			decoder.Read(1, out this.highLimit);
-			if (this.highLimit > 4194303u)
+			if (this.highLimit > DeviceId.MaxInstanceNumber)
 				throw new ValueOutOfRangeException(decoder, this.highLimit);
 			if (this.lowLimit > this.highLimit)
 				throw new InconsistentParametersException(decoder, "lowLimit is larger than highLimit");
@@ -51,9 +51,9 @@ namespace TeldeTor.Types
 		{
 			// These are the same bounds as the decoder, 0 through 4194303, with low no greater
 			// than high.
-			if (lowLimit < 0 || lowLimit > 4194303)
+			if (lowLimit < 0 || lowLimit > DeviceId.MaxInstanceNumber)
 				throw new ArgumentOutOfRangeException("lowLimit", lowLimit, "Argument is out of range");
-			if (highLimit < 0 || highLimit > 4194303)
+			if (highLimit < 0 || highLimit > DeviceId.MaxInstanceNumber)
 				throw new ArgumentOutOfRangeException("highLimit", highLimit, "Argument is out of range");
 			if (lowLimit > highLimit)
 				throw new ArgumentException("lowLimit is larger than highLimit");

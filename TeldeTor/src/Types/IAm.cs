@@ -64,12 +64,12 @@ namespace TeldeTor.Types
 			/// </summary>
 			void validateMaxApduLength(int maxApduLength)
 			{
-				if (maxApduLength < 50)
+				if (maxApduLength < ApduProperties.MinValue.MaxApduLength)
 					throw new ArgumentOutOfRangeException("maxApduLength", maxApduLength,
-						String.Format("maxApduLengthAccepted should be equal or greater than {0}.", 50));
-				if (maxApduLength > 1476)
+						String.Format("maxApduLengthAccepted should be equal or greater than {0}.", ApduProperties.MinValue.MaxApduLength));
+				if (maxApduLength > ApduProperties.MaxValue.MaxApduLength)
 					throw new ArgumentOutOfRangeException("maxApduLength", maxApduLength,
-						String.Format("maxApduLengthAccepted should be equal or less than {0}.", 1476));
+						String.Format("maxApduLengthAccepted should be equal or less than {0}.", ApduProperties.MaxValue.MaxApduLength));
 			}
 
 			/// <summary>

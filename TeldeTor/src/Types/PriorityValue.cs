@@ -59,8 +59,8 @@ namespace TeldeTor.Types {
 
         private PriorityValue(AsnDecoder decoder) {
             AsnTag tag = decoder.PeekTag();
-            // 0x100 is the tag value this decoder treats as the Null choice.
-            if (tag.Value == 0x100) {
+            // The application Null tag is the Null choice.
+            if (tag.Value == AsnTag.NullValue) {
                 value_ = default(T);
                 DBNull n;
                 decoder.Read(out n);

@@ -20,7 +20,7 @@ namespace TeldeTor.Types
             _propertyId = prop;
             // Stores -1 as the array index. Equals compares indexes as ints, so this equals a
             // reference built with index -1 explicitly.
-            _arrayIndex = (ArrayIndex)(-1);
+            _arrayIndex = ArrayIndex.None;
         }
 
         public PropertyRef(PropertyId prop, ArrayIndex index)

@@ -86,13 +86,13 @@ namespace TeldeTor.Types
             public Result(PropertyId prop, AnyValue value) {
                 _propertyId = prop;
                 // An index of -1 is used as the no-index value in these constructors.
-                _arrayIndex = (ArrayIndex) (-1);
+                _arrayIndex = ArrayIndex.None;
                 _readResult = new ReadResult.PropertyValue(value);
             }
 
             public Result(PropertyId prop, Error error) {
                 _propertyId = prop;
-                _arrayIndex = (ArrayIndex) (-1);
+                _arrayIndex = ArrayIndex.None;
                 _readResult = new ReadResult.PropertyAccessError(error);
             }
 

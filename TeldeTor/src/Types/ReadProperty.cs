@@ -48,7 +48,7 @@ namespace TeldeTor.Types
 
             /// <summary>
             /// The array index is left at its default value in this constructor, unlike the
-            /// explicit -1 used in ReadAccessResult.Result.
+            /// explicit ArrayIndex.None used in ReadAccessResult.Result.
             /// </summary>
             public Request(ObjectId objectId, PropertyId prop) {
                 _objectId = objectId;

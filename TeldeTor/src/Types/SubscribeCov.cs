@@ -15,7 +15,7 @@ namespace TeldeTor.Types {
             /// <summary>
             /// Int32.MaxValue, so a decoded unsigned lifetime still fits the int Lifetime property.
             /// </summary>
-            public const int MaxLifetime = 2147483647;
+            public const int MaxLifetime = Int32.MaxValue;
 
             uint processId;
             ObjectId objectId;
