@@ -31,7 +31,7 @@ namespace TeldeTor.Types
 		/// <summary>
 		/// The maximum value taken by a ArrayIndex.
 		/// </summary>
-		public const int MaxValue = int. MaxValue;
+		public const int MaxValue = int.MaxValue;
 
 		#endregion
 

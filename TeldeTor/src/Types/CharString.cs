@@ -66,7 +66,7 @@ namespace TeldeTor.Types
 			charSet_ = (byte)(1 + charSet);
 			codePage = 0;
 			if (charSet != Types.CharSet.DBCS) {
-				encoding = global::TeldeTor.Asn.AsnEncoder.getEncoding(charSet, 0);
+				encoding = Asn.AsnEncoder.getEncoding(charSet, 0);
 			}
 			value    = str;
 		}
@@ -81,7 +81,7 @@ namespace TeldeTor.Types
 			charSet_ = (byte)(1 + charSet);
 			this.codePage = (ushort)codePage;
 			if (charSet != Types.CharSet.DBCS || codePage != 0) {
-				encoding = global::TeldeTor.Asn.AsnEncoder.getEncoding(charSet, codePage);
+				encoding = Asn.AsnEncoder.getEncoding(charSet, codePage);
 			}
 			value    = str;
 		}

@@ -1,5 +1,4 @@
 using TeldeTor.Services;
-using Ase = TeldeTor.Asn;
 
 namespace TeldeTor.Types
 {
@@ -11,10 +10,10 @@ namespace TeldeTor.Types
     {
         protected DeleteObject() { }
 
-        [Ase.AsnName("DeleteObject-Request")]
+        [Asn.AsnName("DeleteObject-Request")]
         public sealed class Request : ConfService<Request, Services.SimpleAck, Error>.Request
         {
-            [Ase.AsnField("objectIdentifier")]
+            [Asn.AsnField("objectIdentifier")]
             private ObjectId objectId;
 
             /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using TeldeTor.Services;
-using Ase = TeldeTor.Asn;
 
 namespace TeldeTor.Types
 {
@@ -8,7 +7,7 @@ namespace TeldeTor.Types
     {
         protected DeviceCommunicationControl() { }
 
-        [Ase.AsnName("DeviceCommunicationControl-Request")]
+        [Asn.AsnName("DeviceCommunicationControl-Request")]
         public sealed class Request : ConfService<Request, Services.SimpleAck, Error>.Request
         {
             /// <summary>
@@ -32,7 +31,7 @@ namespace TeldeTor.Types
 
             // No Default constructor
 
-            Request(Ase.AsnDecoder decoder)
+            Request(Asn.AsnDecoder decoder)
             {
                 decoder.CurrentField = "timeDuration";
                 // The duration is optional. A missing tag 0 is stored as -1, so re-encoding leaves
@@ -54,16 +53,16 @@ namespace TeldeTor.Types
                     // The same 1 to 20 length rule as set(CharString) is applied to decoded input,
                     // which fails with a decoder error instead of an argument error.
                     if (passwordLength < 1 || passwordLength > 20)
-                        throw new Ase.ValueOutOfRangeException(decoder, password);
+                        throw new Asn.ValueOutOfRangeException(decoder, password);
                 }
             }
 
-            static bool MatchTag(Ase.AsnTag tag)
+            static bool MatchTag(Asn.AsnTag tag)
             {
                 return (tag == 0) || (tag == 1);
             }
 
-            void AsnSerialize(Ase.AsnEncoder encoder)
+            void AsnSerialize(Asn.AsnEncoder encoder)
             {
                 // Negative means absent. -1 is the only negative value that set(int) lets through.
                 if (timeDuration >= 0)
@@ -77,7 +76,7 @@ namespace TeldeTor.Types
             {
                 // -1 is accepted and means "no duration". Any other value must fit in an unsigned
                 // 16-bit field.
-                if (timeDuration < -1 || timeDuration > 65535)
+                if (timeDuration < -1 || timeDuration > ushort.MaxValue)
                     throw new ArgumentOutOfRangeException("timeDuration", timeDuration, "TimeDuration must be a 16-bit unsigned value.");
                 this.timeDuration = timeDuration;
             }
@@ -137,14 +136,14 @@ namespace TeldeTor.Types
         /// <summary>
         /// The enable/disable state. The order of the members gives their values 0, 1 and 2.
         /// </summary>
-        [Ase.AsnName("enable-disable")]
+        [Asn.AsnName("enable-disable")]
         public enum State : int
         {
-            [Ase.AsnName("enable")]
+            [Asn.AsnName("enable")]
             Enable,
-            [Ase.AsnName("disable")]
+            [Asn.AsnName("disable")]
             Disable,
-            [Ase.AsnName("disable-initiation")]
+            [Asn.AsnName("disable-initiation")]
             InitiationDisable
         }
     }

@@ -1,5 +1,4 @@
 using System;
-using Ase = TeldeTor.Asn;
 
 namespace TeldeTor.Types
 {
@@ -40,7 +39,7 @@ namespace TeldeTor.Types
         }
 
         public ObjectType ObjectType { get { return TeldeTor.Types.ObjectType.Device; } }
-        public int InstanceNumber { get { return (int)this.objId_ + TeldeTor.Types.DeviceId.UnspecifiedInstanceNumber; } }
+        public int InstanceNumber { get { return (int)this.objId_ + UnspecifiedInstanceNumber; } }
 
         public static implicit operator ObjectId(DeviceId devid) { return new ObjectId(devid.Value); }
 
