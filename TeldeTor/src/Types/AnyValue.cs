@@ -190,7 +190,7 @@ namespace TeldeTor.Types
 
 			public override string ToString()
 			{
-				return ((T)this.value).ToString();
+				return this.value.ToString();
 			}
 
 			public override void AsnSerialize(AsnEncoder encoder)

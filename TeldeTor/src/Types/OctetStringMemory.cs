@@ -25,10 +25,10 @@ namespace TeldeTor.Types {
                 throw new ArgumentNullException("buffer");
             }
             if (offset < 0) {
-                throw new ArgumentOutOfRangeException("offset", (object)offset, "Non-negative number required.");
+                throw new ArgumentOutOfRangeException("offset", offset, "Non-negative number required.");
             }
             if (count < 0) {
-                throw new ArgumentOutOfRangeException("count", (object)count, "Non-negative number required.");
+                throw new ArgumentOutOfRangeException("count", count, "Non-negative number required.");
             }
             // Written as a subtraction so that offset + count cannot overflow; for example a
             // 10-byte buffer with offset 4 allows count up to 6.
@@ -49,13 +49,13 @@ namespace TeldeTor.Types {
                 throw new ArgumentNullException("buffer");
             }
             if (sourceOffset < 0) {
-                throw new ArgumentOutOfRangeException("sourceOffset", (object)sourceOffset, "Non-negative number required.");
+                throw new ArgumentOutOfRangeException("sourceOffset", sourceOffset, "Non-negative number required.");
             }
             if (bufferOffset < 0) {
-                throw new ArgumentOutOfRangeException("bufferOffset", (object)bufferOffset, "Non-negative number required.");
+                throw new ArgumentOutOfRangeException("bufferOffset", bufferOffset, "Non-negative number required.");
             }
             if (count < 0) {
-                throw new ArgumentOutOfRangeException("count", (object)count, "Non-negative number required.");
+                throw new ArgumentOutOfRangeException("count", count, "Non-negative number required.");
             }
             // Bounds are checked against this slice's length, not the underlying array, so a slice
             // never exposes bytes outside its window.
@@ -75,10 +75,10 @@ namespace TeldeTor.Types {
                 throw new ArgumentNullException("stream");
             }
             if (offset < 0) {
-                throw new ArgumentOutOfRangeException("offset", (object)offset, "Non-negative number required.");
+                throw new ArgumentOutOfRangeException("offset", offset, "Non-negative number required.");
             }
             if (count < 0) {
-                throw new ArgumentOutOfRangeException("count", (object)count, "Non-negative number required.");
+                throw new ArgumentOutOfRangeException("count", count, "Non-negative number required.");
             }
             if (this.length - offset < count) {
                 throw new ArgumentException("OctetString was not long enough. Check offset, count, and the OctetString length.");

@@ -19,7 +19,7 @@ namespace TeldeTor.Types {
             // Length is an int, so streams longer than Int32.MaxValue octets are rejected rather
             // than truncated.
             if (total > Int32.MaxValue) {
-                throw new ArgumentOutOfRangeException("stream", (object)total, "Stream is too long");
+                throw new ArgumentOutOfRangeException("stream", total, "Stream is too long");
             }
             this.dataStream = stream;
             this.startPos = 0;
@@ -30,10 +30,10 @@ namespace TeldeTor.Types {
                 throw new ArgumentNullException("stream");
             }
             if (offset < 0) {
-                throw new ArgumentOutOfRangeException("offset", (object)offset, "Non-negative number required.");
+                throw new ArgumentOutOfRangeException("offset", offset, "Non-negative number required.");
             }
             if (count < 0) {
-                throw new ArgumentOutOfRangeException("count", (object)count, "Non-negative number required.");
+                throw new ArgumentOutOfRangeException("count", count, "Non-negative number required.");
             }
             // Uses the stream length at construction time; if the stream later shrinks, reads fail
             // with EndOfStreamException.
@@ -54,13 +54,13 @@ namespace TeldeTor.Types {
                 throw new ArgumentNullException("buffer");
             }
             if (sourceOffset < 0) {
-                throw new ArgumentOutOfRangeException("sourceOffset", (object)sourceOffset, "Non-negative number required.");
+                throw new ArgumentOutOfRangeException("sourceOffset", sourceOffset, "Non-negative number required.");
             }
             if (bufferOffset < 0) {
-                throw new ArgumentOutOfRangeException("bufferOffset", (object)bufferOffset, "Non-negative number required.");
+                throw new ArgumentOutOfRangeException("bufferOffset", bufferOffset, "Non-negative number required.");
             }
             if (count < 0) {
-                throw new ArgumentOutOfRangeException("count", (object)count, "Non-negative number required.");
+                throw new ArgumentOutOfRangeException("count", count, "Non-negative number required.");
             }
             if (this.length - sourceOffset < count) {
                 throw new ArgumentException("OctetString was not long enough. Check " + (sourceOffset != 0 ? "sourceOffset, count," : "count") + " and the OctetString length.");
@@ -88,10 +88,10 @@ namespace TeldeTor.Types {
                 throw new ArgumentNullException("stream");
             }
             if (offset < 0) {
-                throw new ArgumentOutOfRangeException("offset", (object)offset, "Non-negative number required.");
+                throw new ArgumentOutOfRangeException("offset", offset, "Non-negative number required.");
             }
             if (count < 0) {
-                throw new ArgumentOutOfRangeException("count", (object)count, "Non-negative number required.");
+                throw new ArgumentOutOfRangeException("count", count, "Non-negative number required.");
             }
             // Returns before the length check, so a zero count succeeds even when offset lies past
             // the end.

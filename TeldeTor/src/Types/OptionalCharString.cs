@@ -46,8 +46,8 @@ namespace TeldeTor.Types {
         }
         ///<summary>True if string is NULL.</summary>
         public bool IsNull { get { return (object)value_ == null; } }
-        public string String { get { return this.IsNull ? (string)null : this.value_.String; } }
-        public CharSet? CharSet { get { return this.IsNull ? (CharSet?)null : this.value_.CharSet; } }
+        public string String { get { return this.IsNull ? null : this.value_.String; } }
+        public CharSet? CharSet { get { return this.IsNull ? null : this.value_.CharSet; } }
         public int CodePage { get { return this.IsNull ? 0 : this.value_.CodePage; } }
         public CharString CharString { get { return value_; } }
 
