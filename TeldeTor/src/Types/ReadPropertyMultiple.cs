@@ -27,8 +27,7 @@ namespace TeldeTor.Types
 
             internal override OutBuffer GetAsn(RemoteDevice device)
             {
-                // Here the invoke id is 0, unlike the fixed values used by the other confirmed
-                // requests in this stack.
+                // Size 0 (unknown) leaves the initial buffer size to NewConfReq's default.
                 return device.NewConfReq (
                     ConfServiceChoice.ReadPropertyMultiple,
                     0,

@@ -48,8 +48,8 @@ namespace TeldeTor.Types
 
         internal override OutBuffer GetAsn(RemoteDevice device)
         {
-            // The invoke id passed here is fixed, so every request built this way carries the same
-            // value.
+            // The value passed as invokeId is the largest encoded size of the request, the
+            // buffer's initial size (see RemoteDevice.NewConfReq).
             return device.NewConfReq<Request>(
                 ConfServiceChoice.SubscribeCovProperty,
                 invokeId: 33,
@@ -174,9 +174,9 @@ namespace TeldeTor.Types
                 }
 
                 decoder.CurrentField = "covIncrement";
-                float tmp;
-                decoder.Read(5, out tmp);
-                covIncrement = tmp;
+                float increment;
+                decoder.Read(5, out increment);
+                covIncrement = increment;
             }
         }
 

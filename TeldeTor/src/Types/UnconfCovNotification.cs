@@ -18,14 +18,13 @@ namespace TeldeTor.Types
         public sealed class Request
             : UnconfService<Request>.Request
         {
-            [AsnField((string)null)]
+            [AsnField(null)]
             private CovNotificationParameters parameters;
 
             internal override OutBuffer GetAsn(NewReq newReq)
             {
-                // Unconfirmed services have no reply to match, so the 0 passed here is not used to
-                // pair a response.
-                return newReq.Invoke(UnconfServiceChoice.UnconfCovNotification, 0, this);
+                // Size 0: the largest request that fits.
+                return newReq(UnconfServiceChoice.UnconfCovNotification, 0, this);
             }
 
             /// <summary>

@@ -17,8 +17,7 @@ namespace TeldeTor.Types
         {
             internal override Ipc.OutBuffer GetAsn(NewReq newReq)
             {
-                // This request passes 0 as the size hint, unlike the other unconfirmed requests
-                // here.
+                // Size 0: the largest request that fits.
                 return newReq(UnconfServiceChoice.WhoHas, 0, this);
             }
 
@@ -192,12 +191,12 @@ namespace TeldeTor.Types
             {
                 get
                 {
-                    var objectId = 
+                    var byObjectId = 
                         this.objectChoice as ObjectChoice.ByObjectId;
-                    if (objectId == null)
+                    if (byObjectId == null)
                         throw new InvalidOperationException(
                             "WhoHas.Request does not contain an object identifier");
-                    return objectId.ObjectId;
+                    return byObjectId.ObjectId;
                 }
             }
 
@@ -209,12 +208,12 @@ namespace TeldeTor.Types
             {
                 get
                 {
-                    var objectName =
+                    var byObjectName =
                         this.objectChoice as ObjectChoice.ByObjectName;
-                    if (objectName == null)
+                    if (byObjectName == null)
                         throw new InvalidOperationException(
                             "WhoHas.Request does not contain an object name");
-                    return objectName.ObjectName;
+                    return byObjectName.ObjectName;
                 }
             }
 
