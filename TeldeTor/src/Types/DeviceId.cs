@@ -11,7 +11,7 @@ namespace TeldeTor.Types
         /// <summary>
         /// The object type sits in the bits above the 22-bit instance number.
         /// </summary>
-        const uint DEVICE_TYPE = (uint)TeldeTor.Types.ObjectType.Device << 22;
+        const uint DEVICE_TYPE = (uint)TeldeTor.Types.ObjectType.Device << ObjectId.TYPE_SHIFT;
         const uint DEF_INST_NUM = 4194303; // 2^22 - 1
         const uint DEF_VALUE = DEVICE_TYPE | DEF_INST_NUM;
         
