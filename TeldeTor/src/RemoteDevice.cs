@@ -37,10 +37,10 @@ namespace TeldeTor
 		public DeviceId DeviceId { get { return deviceId; } }
 
 		/// <summary>
-		/// A confirmed request to this device. invokeId is the largest encoded size of the request,
+		/// A confirmed request to this device. initialSize is the largest encoded size of the request,
 		/// used as the initial buffer size (0: unknown); the limit follows from the APDU properties.
 		/// </summary>
-		internal OutBuffer NewConfReq<T>(ConfServiceChoice svcChoice, int invokeId, T content)
+		internal OutBuffer NewConfReq<T>(ConfServiceChoice svcChoice, int initialSize, T content)
 		{
 			var apdu = servicePoint.ApduProperties;
 			var req = new ConfRequest();
@@ -60,7 +60,7 @@ namespace TeldeTor
 			int maxSize = apdu.Segmentation == Segmentation.None || apdu.Segmentation == Segmentation.Receive
 				? apdu.MaxApduLength - 4
 				: (apdu.MaxApduLength - 6) * apdu.MaxSegmentsAccepted;
-			var buffer = new OutBuffer(RequestType.CliConfReq, req, invokeId > 0 ? invokeId : 184, maxSize);
+			var buffer = new OutBuffer(RequestType.CliConfReq, req, initialSize > 0 ? initialSize : 184, maxSize);
 			new Asn.AsnEncoder(buffer, servicePoint.AsnEncoderOptions).Write(content);
 			return buffer;
 		}

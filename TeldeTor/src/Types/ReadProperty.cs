@@ -24,7 +24,7 @@ namespace TeldeTor.Types
             private ArrayIndex _arrayIndex;
 
             /// <summary>
-            /// The value passed as invokeId is the largest encoded size of the request, the buffer's
+            /// The value passed as initialSize is the largest encoded size of the request, the buffer's
             /// initial size (see RemoteDevice.NewConfReq); each request gets its own transaction id
             /// when it is sent.
             /// </summary>
@@ -32,7 +32,7 @@ namespace TeldeTor.Types
             {
                 return device.NewConfReq(
                     ConfServiceChoice.ReadProperty,
-                    invokeId: 15,
+                    initialSize: 15,
                     content: this
                 );
             }

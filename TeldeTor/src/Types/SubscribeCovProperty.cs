@@ -48,11 +48,11 @@ namespace TeldeTor.Types
 
         internal override OutBuffer GetAsn(RemoteDevice device)
         {
-            // The value passed as invokeId is the largest encoded size of the request, the
-            // buffer's initial size (see RemoteDevice.NewConfReq).
+            // The initial size passed here is the largest encoded size of the request, the
+            // buffer's first size (see RemoteDevice.NewConfReq).
             return device.NewConfReq<Request>(
                 ConfServiceChoice.SubscribeCovProperty,
-                invokeId: 33,
+                initialSize: 33,
                 content: this
             );
         }
