@@ -61,7 +61,7 @@ namespace TeldeTor.Asn
 		/// </summary>
 		internal void init(string name) 
 		{
-			tag = 0xFF;
+			tag = AsnCoder.NoTag;
 			order = -1;
 			optional = false;
 			this.name = name;
@@ -84,7 +84,7 @@ namespace TeldeTor.Asn
 
 		internal string Name { get { return name; } }
 
-		internal bool IsContext { get { return tag != 0xFF; } }
+		internal bool IsContext { get { return tag != AsnCoder.NoTag; } }
 		internal int Tag { get { return tag; } }
 
 		public bool Optional {

@@ -111,7 +111,7 @@ namespace TeldeTor.Asn
 			{
 				number = headerByte(start);
 				// 255 marks "no tag" in AsnFieldAttribute and is never written.
-				if (number == 255)
+				if (number == AsnCoder.NoTag)
 					throw new InvalidTagException(this, start, 2);
 			}
 

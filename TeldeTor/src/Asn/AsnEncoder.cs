@@ -657,7 +657,7 @@ namespace TeldeTor.Asn
 
         public void Write(char[] inArray)
         {
-            putString(255, Encoding.Unicode.GetBytes(inArray));
+            putString(AsnCoder.NoTag, Encoding.Unicode.GetBytes(inArray));
         }
 
         public void Write(int ctxTag, string value)
@@ -667,12 +667,12 @@ namespace TeldeTor.Asn
 
         public void Write(string value)
         {
-            putString(255, Encoding.Unicode.GetBytes(value));
+            putString(AsnCoder.NoTag, Encoding.Unicode.GetBytes(value));
         }
 
         public void Write(CharString value)
         {
-            putString(255, value);
+            putString(AsnCoder.NoTag, value);
         }
 
         public void Write(int ctxTag, CharString value)
@@ -761,7 +761,7 @@ namespace TeldeTor.Asn
             // DBCS also carries a two-byte code page after the character-set byte.
             if (cs == CharSet.DBCS)
                 len += 2;
-            if (ctxTag != 255)
+            if (ctxTag != AsnCoder.NoTag)
                 putLCtxTag(ctxTag, len);
             else
                 putLAppTag(AppTag.CharString, len);
