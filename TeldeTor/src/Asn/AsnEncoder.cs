@@ -1381,13 +1381,13 @@ namespace TeldeTor.Asn
         {
             if (attr.Optional)
                 throw new InvalidOperationException(
-                    string.Format("{0}: A choice item cannot have the Optional flag in the AsnField attribute.", type));
+                    string.Format(AsnCoder.ChoiceErrorOptional, type));
 
-            FieldInfo[] fields = type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            FieldInfo[] fields = type.GetFields(AsnCoder.InstanceFlags);
 
             if (fields.Length != 1)
                 throw new InvalidOperationException(
-                    string.Format("{0}: A choice item must have exactly one field.", type));
+                    string.Format(AsnCoder.ChoiceErrorTooManyFields, type));
 
             return gdGetFieldEncoderF.Get(type, fields[0].FieldType)(fields[0], attr);
         }
@@ -1399,25 +1399,25 @@ namespace TeldeTor.Asn
         private static void checkChoice(Type type) 
         {
             if (!type.IsAbstract)
-                throw new InvalidOperationException(string.Format("Invalid Choice definition: {0} is a non-abstract class.", type));
+                throw new InvalidOperationException(string.Format(AsnCoder.ChoiceErrorNonAbstract, type));
             int nestedCount = 0;
             foreach (var t in type.GetNestedTypes(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
             {
                 if (t.IsSubclassOf(type))
                 {
                     if (!t.IsSealed)
-                        throw new InvalidOperationException(string.Format("{0} has a non-sealed choice item: {1}.", type, t.Name));
+                        throw new InvalidOperationException(string.Format(AsnCoder.ChoiceErrorNonSealedItem, type, t.Name));
                     AsnFieldAttribute attr = AsnCoder.GetAsnField(t);
                     if (attr == null)
                         throw new InvalidOperationException(
-                            string.Format("{0}: A choice item must have the AsnField attribute.", type));
+                            string.Format(AsnCoder.ChoiceErrorNoAttr, type));
                     getChoiceEncoder(t, attr);
                     nestedCount++;
                 }
             }
             if (nestedCount == 0)
                 throw new InvalidOperationException
-                        (string.Format("'Invalid Choice definition: {0} has no nested type with the AsnField attribute.", type));
+                        (string.Format(AsnCoder.ChoiceErrorNoItems, type));
         }
 
         private static Encoder<T> newChoiceWriter<T>()
@@ -1664,7 +1664,7 @@ namespace TeldeTor.Asn
 
             MethodInfo m = typeof(T).GetMethod(
                 "AsnSerialize",
-                BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance,
+                AsnCoder.InstanceFlags,
                 null,
                 new Type[] { typeof(AsnEncoder) },
                 null
@@ -1679,7 +1679,7 @@ namespace TeldeTor.Asn
 
                 m = typeof(T).GetMethod(
                     "AsnSerialize",
-                    BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance,
+                    AsnCoder.InstanceFlags,
                     null,
                     new Type[] { typeof(int), typeof(AsnEncoder) },
                     null
@@ -1707,7 +1707,7 @@ namespace TeldeTor.Asn
             // encoder.
             if (typeof(System.Collections.IEnumerable).IsAssignableFrom(typeof(T)))
                 throw new InvalidOperationException(
-                    string.Format("{0} is not a generic enumeration.", typeof(T)));
+                    string.Format(AsnCoder.NotGenericEnumeration, typeof(T)));
 
             if (typeof(T).IsSubclassOf(typeof(Choice)))
                 return newChoiceWriter<T>();
