@@ -284,22 +284,21 @@ namespace TeldeTor.Asn {
 
 			public override string GetMessage() 
 			{
-				var self = this;
-				var fieldName = self.FieldName ?? "Value";
-				var position = self.Position;
+				var fieldName = FieldName ?? "Value";
+				var position = Position;
 				var message = new StringBuilder(256);
 				message.AppendFormat("{0} out of range at position {1};", fieldName, position);
 				message.Append(Environment.NewLine);
-				message.AppendFormat("Decoded .NET type: {0};", self.DecodedType); 
+				message.AppendFormat("Decoded .NET type: {0};", DecodedType); 
 				message.Append(Environment.NewLine);
 				// A known value is printed directly; without one, the raw bytes are dumped
 				// instead.
-				if (self.Value != null) {
-					message.AppendFormat("{0} was {1}.", fieldName, self.Value); 
+				if (Value != null) {
+					message.AppendFormat("{0} was {1}.", fieldName, Value); 
 				}
 				else {
 					message.Append("Hex Dump:"); 
-					self.Decoder.HexDump(message, position, self.Offset); 
+					Decoder.HexDump(message, position, Offset); 
 					message.Append("."); 
 				} // if
 				return message.ToString();
@@ -353,12 +352,11 @@ namespace TeldeTor.Asn {
 
 			public override string GetMessage() 
 			{
-				var self = this;
-				var position = self.Position;
+				var position = Position;
 				var message = new StringBuilder(256);
 				message.AppendFormat("Inconsistent parameters in a sequence at position {0};", position);
 				message.Append(Environment.NewLine);
-				message.AppendFormat("Decoded .NET type: {0};", self.DecodedType); 
+				message.AppendFormat("Decoded .NET type: {0};", DecodedType); 
 				message.Append(Environment.NewLine);
 				message.Append(Reason); 
 				return message.ToString();
@@ -427,7 +425,7 @@ namespace TeldeTor.Asn {
 		{
 			this.startOffset = startOffset;
 			this.expectedTag = (byte)expectedTag;
-		} // InvalidClosingTagException
+		} // MissingClosingTagException
 
 		public int Tag { get { return expectedTag; } }
 		public long OpeningTagPosition { get { return Position + startOffset; } }
@@ -557,8 +555,7 @@ namespace TeldeTor.Asn {
 
 			public override string GetMessage() 
 			{
-				var self = this;
-				return string.Format(UnknownChoiceException.msgFmt, self.Position, self.Tag, self.DecodedType);
+				return string.Format(UnknownChoiceException.msgFmt, Position, Tag, DecodedType);
 			} // GetMessage
 		}
 	} // UnknownChoiceException

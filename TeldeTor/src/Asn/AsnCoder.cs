@@ -21,8 +21,8 @@ namespace TeldeTor.Asn {
             return GetAsnField(Attribute.GetCustomAttributes(fi));
         }
 
-        public static AsnFieldAttribute GetAsnField(Type fi) {
-            return GetAsnField(Attribute.GetCustomAttributes(fi));
+        public static AsnFieldAttribute GetAsnField(Type type) {
+            return GetAsnField(Attribute.GetCustomAttributes(type));
         }
 
         /// <summary>

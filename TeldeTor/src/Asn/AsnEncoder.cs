@@ -1214,8 +1214,7 @@ namespace TeldeTor.Asn
             }
 
             il.Emit(OpCodes.Ret);
-            var g = (Func<T, F>)method.CreateDelegate(typeof(Func<T, F>));
-            return g;
+            return (Func<T, F>)method.CreateDelegate(typeof(Func<T, F>));
         }
 
         /// <summary>
@@ -1617,8 +1616,8 @@ namespace TeldeTor.Asn
                         ot = ot.GetGenericTypeDefinition();
                     if (ot == typeof(PriorityValue<>))
                     {
-                        Type bitty = typeof(T).GetGenericArguments()[0];
-                        gdValidatePriorityValue.Get(bitty)();
+                        Type valueType = typeof(T).GetGenericArguments()[0];
+                        gdValidatePriorityValue.Get(valueType)();
                     }
                 }
                 // A value type handled by some other type's overload is boxed and passed on
