@@ -231,7 +231,7 @@ namespace TeldeTor
 			set {
 				if (value < 1 || value > UInt16.MaxValue) {
 					throw new ArgumentOutOfRangeException(
-						"value", (object)value,
+						"value", value,
 						"Pool size must be between 1 and 65535 inclusive.");
 				}
 
@@ -253,7 +253,7 @@ namespace TeldeTor
 			set {
 				if (value < 1 || value > UInt16.MaxValue) {
 					throw new ArgumentOutOfRangeException(
-						"value", (object)value,
+						"value", value,
 						"Pool size must be between 1 and 65535 inclusive.");
 				}
 
@@ -403,7 +403,7 @@ namespace TeldeTor
 		{
 			if (portID < 0) {
 				throw new ArgumentOutOfRangeException(
-					"portID", (object)portID, "PortID cannot be negative");
+					"portID", portID, "PortID cannot be negative");
 			}
 
 			lock (conn) {
@@ -471,15 +471,15 @@ namespace TeldeTor
 				}
 
 				this.serviceVersion = new Version(
-					(int)response.VerMajor, (int)response.VerMinor, (int)response.VerRelease);
+					response.VerMajor, response.VerMinor, response.VerRelease);
 
-				processId = transact<int>(RequestType.SetNewProcessId, (object)null);
+				processId = transact<int>(RequestType.SetNewProcessId, null);
 
-				var tmp = new Address(response.Address.Mac);
+				var boundAddress = new Address(response.Address.Mac);
 				// The barrier makes every earlier store visible before address, which IsBound
 				// tests.
 				Thread.MemoryBarrier();
-				this.address = tmp;
+				this.address = boundAddress;
 
 				this.conn.SetReadCallback(this.recvCallback);
 			}
@@ -674,14 +674,14 @@ namespace TeldeTor
 			freeCliTsm = uint.MaxValue;
 
 			for (int i = 0; i < this.ClientTsmPoolSize; i++) {
-				var tsm = cliTsm[i].Confirmation;
-				if (tsm != null) {
+				var conf = cliTsm[i].Confirmation;
+				if (conf != null) {
 					// The slot is cleared before the lock is released, so a confirmation that
 					// arrives at the same moment finds nothing and cannot notify the requester
 					// twice.
 					cliTsm[i].Confirmation = null;
 					Monitor.Exit(cliTsm);
-					tsm.OnConfirmation(RequestStatus.ServicePointIsClosed, null);
+					conf.OnConfirmation(RequestStatus.ServicePointIsClosed, null);
 					Monitor.Enter(cliTsm);
 				}
 			}
@@ -750,7 +750,7 @@ namespace TeldeTor
 			var tsmId = inBuffer.GetIpcReq<TsmIdent>();
 			// A nonzero Indication means the slot is already in use, so aborting it here would
 			// clash with a live indication.
-			if ((uint)tsmId.Index >= this.srvTsm.Length ||
+			if (tsmId.Index >= this.srvTsm.Length ||
 				this.srvTsm[tsmId.Index].Indication != null) {
 				this.ipcFailure("Invalid Server Indication; TsmId: {0}", tsmId);
 			}
@@ -763,7 +763,7 @@ namespace TeldeTor
 		private void freeSrvTsm(InBuffer inBuffer)
 		{
 			var tsmId = inBuffer.GetIpcReq<TsmIdent>();
-			if ((uint)tsmId.Index >= this.srvTsm.Length ||
+			if (tsmId.Index >= this.srvTsm.Length ||
 				this.srvTsm[tsmId.Index].Indication != null) {
 				this.ipcFailure("Invalid Server Indication; TsmId: {0}", tsmId);
 			}
@@ -869,11 +869,11 @@ namespace TeldeTor
 							this.ipcFailure(
 								"Invalid Index {0} in Client Abort Indication", index);
 						}
-						var conf = this.srvTsm[index].Indication;
-						if (conf == null) { break; } // Ignore - service request has completed.
+						var srvInd = this.srvTsm[index].Indication;
+						if (srvInd == null) { break; } // Ignore - service request has completed.
 						// A matching index with a different Id is treated as a protocol fault
 						// rather than being ignored.
-						if (indication.TsmId.Id != conf.TsmId) {
+						if (indication.TsmId.Id != srvInd.TsmId) {
 							this.ipcFailure(
 								"Invalid TsmId {0} in Client Abort Indication", indication.TsmId);
 						}
@@ -883,8 +883,8 @@ namespace TeldeTor
 						// The exchange races with Response. Only the side that clears the slot
 						// writes to the service.
 						if (Interlocked.CompareExchange(
-								ref this.srvTsm[conf.TsmIndex].Indication, null, conf) ==
-							conf) {
+								ref this.srvTsm[srvInd.TsmIndex].Indication, null, srvInd) ==
+							srvInd) {
 							this.tryWrite(response);
 						}
 						break;
