@@ -110,8 +110,8 @@ namespace TeldeTor.Services {
 		/// </summary>
 		public bool IsSegmentedResponseAccepted {
 			get {
-				return request.Tsm.Segmentation == 0
-				    || request.Tsm.Segmentation == 2;
+				return request.Tsm.Segmentation == (ushort)Segmentation.Both
+				    || request.Tsm.Segmentation == (ushort)Segmentation.Receive;
 			}
 		}
 		/// <summary>
