@@ -66,7 +66,7 @@ namespace TeldeTor
 			req.Tsm.MyAddress = sp.Address.ipcAddress;
 			req.Tsm.PeerAddress.Net = net;
 
-			int headerSize = 184;
+			int initialSize = 184;
 
 			// A size of zero or less means the largest size that fits: the physical APDU length
 			// minus the 4-byte BVLC header.
@@ -79,7 +79,7 @@ namespace TeldeTor
 			}
 
 			return new Ipc.OutBuffer(
-				Ipc.RequestType.CliUncReq, req, headerSize, maxSize);
+				Ipc.RequestType.CliUncReq, req, initialSize, maxSize);
 		}
 
 		/// <summary>
