@@ -570,7 +570,7 @@ namespace TeldeTor
 				cliTsm[index].TsmId.Index = index;
 				// The Id changes on every reuse so that late confirmations for an earlier use of
 				// the slot fail the Id check in FreeClientTsm.
-				unchecked { ++cliTsm[index].TsmId.Id; } // 16-bit wrapping.
+				unchecked { ++cliTsm[index].TsmId.Id; } // 32-bit wrapping.
 				cliTsm[index].Confirmation = conf;
 				tsmId = cliTsm[index].TsmId;
 			}

@@ -146,7 +146,7 @@ namespace TeldeTor.Asn {
 		/// <exception cref="InvalidCastException">Thrown if this enum is not an application tag.</exception>
 		public AppTag ToAppTag() {
 			int i = (value_ - 1) - AppTagBaseValue;
-			// None gives -5 here and context tags give a negative result, so both throw.
+			// None gives -257 here and context tags give a negative result, so both throw.
 			if(i < 0) {
 				throw new InvalidCastException("This is not an application tag");
 			}
